@@ -1,0 +1,7 @@
+/*
+ * MonoBehaviour component with no members, so it adds no behaviour.
+ */
+using UnityEngine;
+
+public class AmazonIAPManager : MonoBehaviour {
+}

@@ -1,0 +1,15 @@
+/*
+ * Holds one command attribute together with its argument strings as a single unit.
+ */
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using DaltaRa.Tests;
+
+
+namespace CUDLR {
+	internal struct QueuedCommand
+	{
+		public CommandAttribute command;
+		public string[] args;
+	}
+}

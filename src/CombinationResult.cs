@@ -1,0 +1,3 @@
+public class CombinationResult {
+	public UnityEngine.Color color;
+}

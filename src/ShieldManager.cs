@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShieldManager : MonoBehaviour {
+	void Awake () {
+	
+	}
+	
+	void Start () {
+	}
+	
+}

@@ -1,0 +1,131 @@
+using UnityEngine;
+
+/// <summary>
+/// This component handles basic task of buying LevelPacks, requires UI elements for scrims and scripts with storewide event handlers
+/// </summary>
+public class StorePurchaseButton : Button
+{
+    /// <summary>
+    /// The repeat scrim.
+    /// </summary>
+    public GameObject repeatScrim;
+
+    /// <summary>
+    /// The success scrim.
+    /// The fail scrim.
+    /// </summary>
+    public GameObject successScrim, failScrim;
+
+    /// <summary>
+    /// The store.
+    /// </summary>
+    private LevelStore store;
+
+    /// <summary>
+    /// The number to buy.
+    /// </summary>
+    public int numToBuy = 1;
+
+    /// <summary>
+    /// awake method, grab the store from the game engine instance
+    /// </summary>
+    private void Awake() {
+        store = ColorZenGameEngine.Instance.Store;
+    }
+
+    /// <summary>
+    /// On button hit, check if item is purchased and show repeat scrim or register purchase events and execute purchase
+    /// Handle restore of all purchases here
+    /// </summary>
+    protected override void OnButtonHit()
+    {
+        RegisterPurchaseEvents();
+
+        if(levelToLoad.ToLower() == "restore")
+        {
+
+            GoogleIABManager.queryInventoryFailedEvent += HandleStoreKitManagerpurchaseFailed;
+            GoogleIABManager.queryInventorySucceededEvent += (arg1, arg2) => {
+                if(arg1.Count > 0)
+                    foreach(GooglePurchase purchase in arg1)
+                    {
+                        StoreKitTransaction transaction = new StoreKitTransaction();
+                        transaction.productIdentifier = purchase.productId;
+                        HandleStoreKitManagerpurchaseSuccessful(transaction);
+                    }
+
+                    else
+                        HandleStoreKitManagerpurchaseFailed("No purchases to restore.");
+            };
+
+            var skus = new string[]{ levelToLoad.ToLower() };
+            GoogleIAB.queryInventory(skus);
+
+        } // if its already bought, show repeat safety message
+        else if (store.IsPurchased(levelToLoad))
+        {
+
+            if (repeatScrim != null)
+            {
+                repeatScrim.SetActive(true);
+            }
+            store.ExecutePurchase(levelToLoad);
+
+        } else
+            GoogleIAB.purchaseProduct(levelToLoad.ToLower());
+
+        StatLogger.getInstance().logButtonPressed(gameObject.name);
+
+    }
+
+    /// <summary>
+    /// Registers the purchase events with the GoogleIABManager
+    /// </summary>
+    private void RegisterPurchaseEvents() 
+    {
+        GoogleIABManager.purchaseSucceededEvent += (GooglePurchase obj) => { StoreKitTransaction transaction = new StoreKitTransaction();
+        transaction.productIdentifier = obj.productId;
+            HandleStoreKitManagerpurchaseSuccessful(transaction);
+        };
+        GoogleIABManager.purchaseFailedEvent += (string obj) => { HandleStoreKitManagerpurchaseFailed(obj);
+        };
+    }
+
+    /// <summary>
+    /// Deregisters the purchase events.
+    /// </summary>
+    private void DeregisterPurchaseEvents() 
+    {
+
+      
+    }
+
+    /// <summary>
+    /// Handles the store kit manager purchase failed by showing error message
+    /// </summary>
+    /// <param name="obj">Object.</param>
+    private void HandleStoreKitManagerpurchaseFailed (string obj) 
+    {
+        DeregisterPurchaseEvents();
+
+        if (failScrim != null)
+        {
+            failScrim.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// Handles the store kit manager purchase successful by showing success message and executing ExecutePurchase method on store with the new level name
+    /// </summary>
+    /// <param name="obj">Object.</param>
+    private void HandleStoreKitManagerpurchaseSuccessful (StoreKitTransaction obj) 
+    {
+        DeregisterPurchaseEvents();
+        if (successScrim != null)
+        {
+            successScrim.SetActive(true);
+        }
+        store.ExecutePurchase(obj.productIdentifier);
+
+    }
+}
