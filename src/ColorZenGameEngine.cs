@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using DaltaRa.XML;
-using Prime31;
 
 public abstract class ColorZenGameEngine : MonoBehaviour
 {

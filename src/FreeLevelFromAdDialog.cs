@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Belvono.Utilities.Extensions;
+using DaltaRa.Unity.Ext;
 
 public class FreeLevelFromAdDialog : BaseDialogController {
 	private const string PREFAB_NAME = "EarnedFreeLevelsFromAdsDialog";

@@ -7,7 +7,6 @@
 using System;
 using DaltaRa.Purchases;
 using System.Linq;
-using P31.FullMenu;
 
 
 /// <summary>

@@ -6,7 +6,6 @@ using System;
 
 using UnityEngine;
 
-using DaltaRa.Utils.Events;
 
 /// <summary>
 /// An interface for dialogs.

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Text.RegularExpressions;
 using Belvono.Utilities.Extensions;
+using DaltaRa.Unity.Ext;
 
 public class PaletteManager : MonoBehaviour
 {

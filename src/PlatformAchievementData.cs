@@ -6,6 +6,7 @@
  */
 using System.Collections.Generic;
 using DaltaRa.XML;
+using Data;
 
 public class PlatformAchievementData
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DaltaRa.ListExtensions;
 using DaltaRa.Diagnostics;
 
 public class PlayerDataManager

@@ -128,7 +128,7 @@ public class StatLogger : MonoBehaviour
 
 	public void logMediabrixAdLoaded(AdTypes adType)
 	{
-		if (adType == AdTypes.Insterstitials)
+		if (adType == AdTypes.Interstitial)
 		{
 			GA.API.Quality.NewEvent(Stats.ADS_LOADEDBYPROVIDER_MEDIABRIX);
 		}

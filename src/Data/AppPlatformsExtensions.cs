@@ -31,7 +31,7 @@ namespace Data
             return retVal;
         }
 
-        public static AppPlatforms ConvertToAppPlatformsEnum(string platforms)
+        public static AppPlatforms ConvertToAppPlatformsEnum(this string platforms)
         {
             AppPlatforms retVal;
             try

@@ -1,7 +1,6 @@
 /*
  * Exposes whether an object may be dragged, along with its Rigidbody.
  */
-using DaltaRa.Utils;
 
 using UnityEngine;
 

@@ -1,0 +1,34 @@
+/*
+ * Starts the game the way the engine does: Android, the resources beside the program, the first
+ * scene filled as its scene file would be (the logo, whose loader opens Home and so boots the game
+ * engine), then the frame loop for the seconds given (5 by default). What the game logs is printed.
+ * Other scenes have no scene file here: the host only reports that they loaded.
+ */
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+    public const string FirstScene = "LAGLogo";
+
+    public static int Main(string[] args)
+    {
+        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 5f;
+        Host.Platform = RuntimePlatform.Android;
+        Host.RealTime = true;
+        Host.SceneLoaded += level =>
+        {
+            Console.WriteLine("[Host] scene " + level + " loaded");
+            if (level == FirstScene)
+            {
+                new GameObject("LAGLogoLoader").AddComponent<LAGLogoLoaderComponent>();
+            }
+        };
+        Console.WriteLine("[Host] data in " + Application.persistentDataPath);
+        Host.LoadLevel(FirstScene);
+        Host.Run(seconds);
+        Console.WriteLine("[Host] stopped after " + Time.realtimeSinceStartup.ToString("F1", CultureInfo.InvariantCulture) + " s in scene " + Application.loadedLevelName);
+        return Host.Errors.Count == 0 ? 0 : 1;
+    }
+}

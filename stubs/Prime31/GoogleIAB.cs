@@ -1,0 +1,79 @@
+/*
+ * Stand-in for Prime31's Google In-App Billing plug-in: a billing service that answers unpaid.
+ * No Google service is reached; a purchase fails as not paid and the inventory holds no purchase.
+ * Answers come one frame later through GoogleIABManager's events, as the plug-in's do.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GooglePurchase
+{
+    public string productId;
+    public string orderId;
+    public string purchaseToken;
+}
+
+public class GoogleSkuInfo
+{
+    public string productId;
+    public string price;
+    public string title;
+}
+
+public static class GoogleIAB
+{
+    private static MonoBehaviour s_runner;
+
+    public static bool Initialized { get; private set; }
+
+    public static void init(string publicKey) { Initialized = true; }
+
+    public static void queryInventory(string[] skus)
+    {
+        Later(() => GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>()));
+    }
+
+    public static void purchaseProduct(string sku)
+    {
+        Later(() => GoogleIABManager.RaisePurchaseFailed("Purchase of " + sku + " not completed: no payment was made"));
+    }
+
+    public static void consumeProduct(string sku) { }
+
+    private static void Later(Action answer)
+    {
+        if (s_runner == null)
+        {
+            var go = new GameObject("GoogleIAB");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            s_runner = go.AddComponent<MonoBehaviour>();
+        }
+        s_runner.StartCoroutine(Answer(answer));
+    }
+
+    private static IEnumerator Answer(Action answer)
+    {
+        yield return null;
+        answer();
+    }
+}
+
+public static class GoogleIABManager
+{
+    public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+    public static event Action<string> queryInventoryFailedEvent;
+    public static event Action<GooglePurchase> purchaseSucceededEvent;
+    public static event Action<string> purchaseFailedEvent;
+
+    internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+    {
+        if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus);
+    }
+
+    internal static void RaisePurchaseFailed(string error)
+    {
+        if (purchaseFailedEvent != null) purchaseFailedEvent(error);
+    }
+}
