@@ -25,6 +25,9 @@ public static class Program
                 new GameObject("LAGLogoLoader").AddComponent<LAGLogoLoaderComponent>();
             }
         };
+        ColorZenGameEngine.Initialized += (sender, e) =>
+            Console.WriteLine("[Host] engine initialized: version " + ColorZenGameEngine.APP_VERSION_NUM
+                + ", language " + ColorZenGameEngine.Instance.LocalizationManager.CurrentLanguage);
         Console.WriteLine("[Host] data in " + Application.persistentDataPath);
         Host.LoadLevel(FirstScene);
         Host.Run(seconds);

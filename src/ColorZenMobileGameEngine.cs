@@ -57,6 +57,13 @@ public class ColorZenMobileGameEngine : ColorZenGameEngine
 
     #region Initialization Methods
 
+    static ColorZenMobileGameEngine()
+    {
+        DebugUtils.LoggedMessage += MobileLoggingHandler;
+        DebugUtils.LoggedWarning += MobileWarnLoggingHandler;
+        DebugUtils.LoggedError += MobileErrorLoggingHandler;
+    }
+
     protected override void InitializeEngine()
     {
         this.FirstStageInitialization();
