@@ -69,10 +69,14 @@ public class CZSequenceStateMachine
         stepArguments = new Dictionary<StepArgs,String>();
 	}
 
-    public void startSequence(Sequence startSequence)
+    public void startSequence(Sequence startSequence, String optionalVictoryLevel = null)
     {
         sequenceStep = String.Empty;
         stepArguments = new Dictionary<StepArgs, String>();
+        if (!String.IsNullOrEmpty(optionalVictoryLevel))
+        {
+            stepArguments[StepArgs.OptionalVictoryLevel] = optionalVictoryLevel;
+        }
 
         sequenceStep = determineStartSequenceStep(startSequence);
         sequenceStep = determineNextSequenceStep(sequenceStep);
@@ -81,6 +85,16 @@ public class CZSequenceStateMachine
 
     public void signalStepEnd(Dictionary<StepArgs,String> optionalArgs = null)
     {
+        // The level to load after the win is handed on from step to step.
+        String optionalVictoryLevel;
+        if (stepArguments != null && stepArguments.TryGetValue(StepArgs.OptionalVictoryLevel, out optionalVictoryLevel))
+        {
+            optionalArgs = optionalArgs ?? new Dictionary<StepArgs, String>();
+            if (!optionalArgs.ContainsKey(StepArgs.OptionalVictoryLevel))
+            {
+                optionalArgs[StepArgs.OptionalVictoryLevel] = optionalVictoryLevel;
+            }
+        }
         stepArguments = optionalArgs;
         sequenceStep = determineNextSequenceStep(sequenceStep);
         processNextSequenceStep(sequenceStep);

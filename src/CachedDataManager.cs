@@ -53,6 +53,11 @@ public class CachedDataManager : BaseDataManager
     private readonly string UnlockedSuffix = "_levelsUnlocked";
     private readonly string SkippedSuffix = "_levelsSkipped";
 
+	/// <summary>
+	/// Developer switch: while true every level reads as owned and unlocked; nothing is saved.
+	/// </summary>
+	public static bool TempUnlockAllLevels { get; set; }
+
 	public CachedDataManager()
 	{
 		gameLevelsWebData = new SortedList<LevelPackIdentifier, LevelPackCacheData>();
@@ -155,7 +160,7 @@ public class CachedDataManager : BaseDataManager
 			LevelPackData targetPack;
 			int jsValue;
 			var owned = IsCacheLevelOwned(chapterName, levelValue, out targetPack, out jsValue);
-		return owned;
+		return owned || TempUnlockAllLevels;
 		}
 	#endregion
 
@@ -173,7 +178,7 @@ public class CachedDataManager : BaseDataManager
 			int jsValue;
 			LevelPackData targetPack;
 			var unlocked = IsCacheLevelUnlocked(chapterName, levelValue, out targetPack, out jsValue);
-			return unlocked;
+			return unlocked || TempUnlockAllLevels;
 		}
 	#endregion
 

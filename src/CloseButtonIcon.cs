@@ -15,6 +15,11 @@ public class CloseButtonIcon : MonoBehaviour {
 	private bool openFailScreenOnClose ;
 	public bool signalStepEnd = false;
 	public bool isDestroyed = true;
+
+	/// <summary>
+	/// Raised after each close with the object closed.
+	/// </summary>
+	public static event Action<GameObject> OnCloseButtonPressed;
 	
 	void Awake () {
 		this.openFailScreenOnClose = false ;
@@ -68,6 +73,10 @@ public class CloseButtonIcon : MonoBehaviour {
 		if( Application.loadedLevelName.Contains("-") && signalStepEnd )
 		{
 			ColorZenGameEngine.Instance.SequenceStateMachine.signalStepEnd(null);
+		}
+
+		if ( OnCloseButtonPressed != null ) {
+			OnCloseButtonPressed( m_kKillThisGameObject ) ;
 		}
 		
 	} // end onButtonDown

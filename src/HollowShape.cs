@@ -7,6 +7,7 @@
 using UnityEngine;
 
 using Belvono.Utilities.Extensions;
+using DaltaRa.Unity.Ext;
 
 public class HollowShape : Shape {
 	

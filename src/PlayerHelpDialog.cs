@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using DaltaRa.Unity.Ext;
 
 public class PlayerHelpDialog : BaseDialogController {
 	private const int BASE_FAILS_REQUIRED = 1;

@@ -28,7 +28,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         private static string s_loadedLevelName = string.Empty;
-        private static readonly List<string> s_levels = new List<string>();
         internal static LogCallback s_logCallback;
 
         public static bool isPlaying { get { return true; } }
@@ -43,19 +42,19 @@ namespace UnityEngine
         }
 
         public static string loadedLevelName { get { return s_loadedLevelName; } }
-        public static int loadedLevel { get { return s_levels.IndexOf(s_loadedLevelName); } }
-        public static int levelCount { get { return s_levels.Count; } }
+        public static int loadedLevel { get { return Host.Levels.IndexOf(s_loadedLevelName); } }
+        public static int levelCount { get { return Host.Levels.Count; } }
 
         internal static void SetLoadedLevel(string level)
         {
             s_loadedLevelName = level ?? string.Empty;
-            if (level != null && !s_levels.Contains(level)) s_levels.Add(level);
+            if (level != null && !Host.Levels.Contains(level)) Host.Levels.Add(level);
         }
 
         /// <summary>The level loads at the end of the frame: old objects go and the host fills the new scene.</summary>
         public static void LoadLevel(string name) { Scene.s_pendingLevel = name; }
 
-        public static void LoadLevel(int index) { LoadLevel(s_levels[index]); }
+        public static void LoadLevel(int index) { LoadLevel(Host.Levels[index]); }
 
         public static void OpenURL(string url)
         {

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Unity engine: rendering, physics, audio, animation and text components. Nothing
- * is drawn, heard or simulated; they hold the state that scripts set and read. Physics ray casts
- * test colliders' bounds.
+ * is drawn or heard; they hold the state that scripts set and read. Physics is the least that lets
+ * scripts run: bodies move by their velocity, contacts and ray casts test colliders' bounds.
  */
 using System;
 using System.Collections;
@@ -185,6 +185,64 @@ namespace UnityEngine
 
     public static class Physics
     {
+        private static readonly HashSet<KeyValuePair<Collider, Collider>> s_contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        /// <summary>
+        /// One physics step: bodies move by their velocity (no forces, no solver), and a pair of
+        /// colliders whose bounds start or stop overlapping, one of them on a rigidbody, gets
+        /// OnCollisionEnter/Exit or, for a trigger, OnTriggerEnter/Exit.
+        /// </summary>
+        internal static void Step(float dt)
+        {
+            foreach (Rigidbody body in Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>())
+                if (!body.isKinematic) body.transform.position += Constrain(body.velocity, body.constraints) * dt;
+            var colliders = Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
+            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    if (a.transform.root == b.transform.root && a.GetComponent<Rigidbody>() == null) continue;
+                    if (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) continue;
+                    if (Overlap(a.bounds, b.bounds)) now.Add(new KeyValuePair<Collider, Collider>(a, b));
+                }
+            foreach (var pair in now.Where(p => !s_contacts.Contains(p)).ToList()) Contact(pair, "Enter");
+            foreach (var pair in s_contacts.Where(p => !now.Contains(p)).ToList())
+                if (pair.Key && pair.Value) Contact(pair, "Exit");
+            s_contacts.Clear();
+            s_contacts.UnionWith(now);
+        }
+
+        private static Vector3 Constrain(Vector3 v, RigidbodyConstraints c)
+        {
+            return new Vector3((c & RigidbodyConstraints.FreezePositionX) != 0 ? 0 : v.x,
+                               (c & RigidbodyConstraints.FreezePositionY) != 0 ? 0 : v.y,
+                               (c & RigidbodyConstraints.FreezePositionZ) != 0 ? 0 : v.z);
+        }
+
+        private static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y
+                && a.min.z <= b.max.z && b.min.z <= a.max.z;
+        }
+
+        private static void Contact(KeyValuePair<Collider, Collider> pair, string phase)
+        {
+            bool trigger = pair.Key.isTrigger || pair.Value.isTrigger;
+            if (trigger)
+            {
+                pair.Key.gameObject.SendMessage("OnTrigger" + phase, pair.Value, SendMessageOptions.DontRequireReceiver);
+                pair.Value.gameObject.SendMessage("OnTrigger" + phase, pair.Key, SendMessageOptions.DontRequireReceiver);
+            }
+            else
+            {
+                pair.Key.gameObject.SendMessage("OnCollision" + phase, new Collision(pair.Value), SendMessageOptions.DontRequireReceiver);
+                pair.Value.gameObject.SendMessage("OnCollision" + phase, new Collision(pair.Key), SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        internal static void Clear() { s_contacts.Clear(); }
+
         /// <summary>Every enabled collider whose bounds the ray passes through, in any order.</summary>
         public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray, 0f); }
 
@@ -296,7 +354,9 @@ namespace UnityEngine
         public void Play() { isPlaying = clip != null; time = 0; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
+        /// <summary>The last clip played once over the source.</summary>
+        public AudioClip lastOneShot { get; private set; }
+        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
     }
 
     public class TrackedReference { }

@@ -28,6 +28,9 @@ namespace UnityEngine
         public static SystemLanguage Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), Env("UNITY_LANGUAGE", "English"));
         private static string s_dataPath = Env("UNITY_DATA_PATH", Path.Combine(Path.GetTempPath(), "unity-stand-in-data"));
 
+        /// <summary>The build's scene list, as levelCount and loadedLevel see it; a scene loaded that is not in it is added.</summary>
+        public static readonly List<string> Levels = new List<string>();
+
         /// <summary>Called on each level load, after the old scene is gone, to build the new scene's objects.</summary>
         public static event Action<string> SceneLoaded;
 
@@ -75,6 +78,7 @@ namespace UnityEngine
                 }
             foreach (MonoBehaviour mb in Scene.LiveBehaviours())
                 if (mb.enabled && mb.m_started && !mb.m_destroyed) Messages.Call(mb, "FixedUpdate");
+            Physics.Step(Time.deltaTime);
             foreach (MonoBehaviour mb in Scene.LiveBehaviours())
                 if (mb.enabled && mb.m_started && !mb.m_destroyed) Messages.Call(mb, "Update");
             Coroutines.Step(false);
@@ -124,8 +128,10 @@ namespace UnityEngine
         /// <summary>Ends every scene object and coroutine and starts time again, for a fresh start.</summary>
         public static void Reset()
         {
+            SceneLoaded = null;
             Scene.Clear();
             Coroutines.Clear();
+            Physics.Clear();
             Time.Reset();
             Application.SetLoadedLevel(null);
             Errors.Clear();
