@@ -14,10 +14,11 @@ public static class Game
     public static void Start()
     {
         Host.Reset();
-        Host.Echo = false;
+        Host.Echo = Environment.GetEnvironmentVariable("TEST_ECHO") == "1";
         Host.Platform = RuntimePlatform.Android;
         Host.DataPath = Path.Combine(Path.GetTempPath(), "colorzen-tests", Guid.NewGuid().ToString("N"));
         CachedDataManager.TempUnlockAllLevels = false;
+        Host.Levels.Clear();
         Time.timeScale = 1f;
     }
 
@@ -37,19 +38,79 @@ public static class Game
         Host.LoadLevel(scene);
     }
 
-    /// <summary>A level scene: input, the pause menu controller and the "SceneManager" root.</summary>
-    public static ShapeManager LoadLevel(string level, Action build = null)
+    public static readonly Color[] Palette =
+    {
+        Color.red, Color.blue, Color.green, Color.white, Color.black, Color.gray, Color.magenta,
+        new Color(1, 1, 0), new Color(0, 1, 1), new Color(1, 0.5f, 0)
+    };
+
+    /// <summary>
+    /// A level scene: input, the pause menu controller, the shapes the builder makes and last the
+    /// "SceneManager" root with ShapeManager, PaletteManager and the "CameraBorder" walls.
+    /// </summary>
+    public static ShapeManager LoadLevel(string level, int winColorIndex = 1, Action build = null)
     {
         Load(level, () =>
         {
             new GameObject("Input").AddComponent<InputHandler>();
             var pause = new GameObject("PauseMenuController").AddComponent<PauseMenuController>();
             pause.pauseMenuPrefab = (GameObject)Resources.Load("PauseMenu");
-            new GameObject("SceneManager").AddComponent<ShapeManager>();
             if (build != null) build();
+
+            var palette = new GameObject("Palette").AddComponent<PalettePrefabScript>();
+            palette.colorPalette = (Color[])Palette.Clone();
+            var root = new GameObject("SceneManager");
+            root.SetActive(false);
+            root.AddComponent<ShapeManager>().winColorIndex = winColorIndex;
+            root.AddComponent<PaletteManager>().palettePrefab = palette.gameObject;
+            var border = new GameObject("CameraBorder");
+            border.transform.parent = root.transform;
+            foreach (string wall in new[] { "TopWall", "BottomWall", "LeftWall", "RightWall" })
+            {
+                var go = new GameObject(wall);
+                go.transform.parent = border.transform;
+                go.AddComponent<MeshFilter>().mesh.vertices = new Vector3[4];
+                go.AddComponent<MeshRenderer>();
+            }
+            root.SetActive(true);
         });
         Host.Step();
         return ShapeManager.Instance;
+    }
+
+    /// <summary>A shape as a level holds it: body, collider and the coloured mesh child.</summary>
+    public static Shape MakeShape(string name, Vector3 position, int paletteIndex, bool movable = true)
+    {
+        var go = new GameObject(name);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<Rigidbody>().useGravity = false;
+        var mesh = new GameObject("Mesh");
+        mesh.transform.parent = go.transform;
+        mesh.AddComponent<MeshFilter>().mesh.vertices = new Vector3[4];
+        mesh.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "PaletteMat" + paletteIndex };
+        Shape shape = go.AddComponent<Shape>();
+        shape.isMovable = movable;
+        return shape;
+    }
+
+    /// <summary>Presses on a shape, drags the pointer to a world point over some frames and lets go.</summary>
+    public static void Drag(GameObject from, Vector3 to, int frames = 20, bool release = true)
+    {
+        Vector3 start = Camera.main.WorldToScreenPoint(from.transform.position);
+        Vector3 end = Camera.main.WorldToScreenPoint(to);
+        Host.SetMouse(start, true);
+        Host.Step();
+        for (int i = 1; i <= frames; i++)
+        {
+            Host.SetMouse(Vector3.Lerp(start, end, i / (float)frames), true);
+            Host.Step();
+        }
+        if (release)
+        {
+            Host.SetMouse(end, false);
+            Host.Step();
+        }
     }
 
     public static T Make<T>(string name, Vector3 position) where T : Component

@@ -134,6 +134,12 @@ namespace UnityEngine
 
         internal static void FeedKey(KeyCode key) { s_keysUp.Add(key); }
 
+        internal static void Reset()
+        {
+            s_down = s_wasDown = false;
+            EndFrame();
+        }
+
         internal static void EndFrame()
         {
             s_pressedThisFrame = s_releasedThisFrame = false;

@@ -132,6 +132,7 @@ namespace UnityEngine
             Scene.Clear();
             Coroutines.Clear();
             Physics.Clear();
+            Input.Reset();
             Time.Reset();
             Application.SetLoadedLevel(null);
             Errors.Clear();

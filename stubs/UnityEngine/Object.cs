@@ -130,6 +130,10 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            // As in the engine, the components a script requires come first.
+            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type required in require.m_types)
+                    if (GetComponent(required) == null) AddComponent(required);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_gameObject = this;
             m_components.Add(c);

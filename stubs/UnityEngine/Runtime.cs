@@ -51,11 +51,26 @@ namespace UnityEngine
         {
             Type t;
             if (s_types.TryGetValue(name, out t)) return t;
-            t = AppDomain.CurrentDomain.GetAssemblies()
-                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-                .FirstOrDefault(x => x.FullName == name || x.Name == name);
-            s_types[name] = t;
+            // Scripts live in the assemblies the program references, loaded or not yet.
+            var seen = new HashSet<string>();
+            var pending = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            while (pending.Count > 0 && t == null)
+            {
+                Assembly a = pending.Dequeue();
+                if (!seen.Add(a.FullName)) continue;
+                t = Types(a).FirstOrDefault(x => x.FullName == name || x.Name == name);
+                foreach (AssemblyName reference in a.GetReferencedAssemblies())
+                    if (!seen.Contains(reference.FullName))
+                        try { pending.Enqueue(Assembly.Load(reference)); } catch (System.IO.IOException) { }
+            }
+            if (t != null) s_types[name] = t;
             return t;
+        }
+
+        private static Type[] Types(Assembly a)
+        {
+            try { return a.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); }
         }
 
         internal static void QueueDestroy(Object obj)
