@@ -14,6 +14,7 @@ public class LevelReleaseController : MonoBehaviour
 	
 	protected virtual void Init()
 	{
+		levelReleaseManager = new LevelReleaseManager(ColorZenGameEngine.Instance.GameSettings);
 	}
 	
 	protected bool IsReleased()

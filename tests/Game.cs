@@ -19,6 +19,7 @@ public static class Game
         Host.DataPath = Path.Combine(Path.GetTempPath(), "colorzen-tests", Guid.NewGuid().ToString("N"));
         CachedDataManager.TempUnlockAllLevels = false;
         Host.Levels.Clear();
+        Host.WwwRedirect = null;
         Time.timeScale = 1f;
     }
 
@@ -111,6 +112,39 @@ public static class Game
             Host.SetMouse(end, false);
             Host.Step();
         }
+    }
+
+    /// <summary>Runs frames until the condition holds; network answers come in real time.</summary>
+    public static bool RunUntil(Func<bool> condition, float seconds = 10f)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (clock.Elapsed.TotalSeconds > seconds) return false;
+            Host.Step();
+            System.Threading.Thread.Sleep(2);
+        }
+        return true;
+    }
+
+    /// <summary>Starts the server stand-in on a free port over a copy of its folder and points WWW at it.</summary>
+    public static StandInServer Server()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string folder = Path.Combine(Host.DataPath, "www");
+        CopyFolder(Path.Combine(AppContext.BaseDirectory, "www"), folder);
+        Host.WwwRedirect = "http://127.0.0.1:" + port;
+        return new StandInServer(port, folder);
+    }
+
+    private static void CopyFolder(string from, string to)
+    {
+        Directory.CreateDirectory(to);
+        foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+        foreach (string dir in Directory.GetDirectories(from)) CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
     }
 
     public static T Make<T>(string name, Vector3 position) where T : Component

@@ -283,6 +283,7 @@ namespace UnityEngine
             {
                 error = "Could not resolve host: " + new Uri(url).Host + " (no network)";
                 m_task = Task.CompletedTask;
+                Report();
                 return;
             }
             var original = new Uri(url);
@@ -307,6 +308,12 @@ namespace UnityEngine
             {
                 error = e.Message;
             }
+            Report();
+        }
+
+        private void Report()
+        {
+            if (Host.Echo) Console.WriteLine("[WWW] " + url + (error == null ? " done" : " failed: " + error));
         }
 
         public string url { get; private set; }

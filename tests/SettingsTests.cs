@@ -1,0 +1,81 @@
+using System.IO;
+using DaltaRa.XML;
+using UnityEngine;
+using Xunit;
+
+public class SettingsTests
+{
+    private static void CacheSettings(string settings)
+    {
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, DynamicGameSettings.GAME_SETTING_FILE_NAME), settings);
+    }
+
+    [Fact]
+    public void PollFetchesTheServedSettingsRaisesTheUpdateAndCachesThem()
+    {
+        Game.Start();
+        using (StandInServer server = Game.Server())
+        {
+            string served = File.ReadAllText(Path.Combine(Host.DataPath, "www/mobile/live/dynamicGameSettings.xml"))
+                .Replace("lastRequiredGameVersion=\"1.6.3\"", "lastRequiredGameVersion=\"1.6.4\"");
+            File.WriteAllText(Path.Combine(Host.DataPath, "www/mobile/live/dynamicGameSettings.xml"), served);
+            ColorZenGameEngine engine = ColorZenGameEngine.Instance;
+            XMLNode updated = null;
+            engine.GameSettings.GameSettingsUpdated += xml => updated = xml;
+
+            Assert.True(Game.RunUntil(() => updated != null));
+            Assert.Equal("1.6.4", engine.GameSettings.LastRequiredVersion);
+            string cache = Path.Combine(Application.persistentDataPath, DynamicGameSettings.GAME_SETTING_FILE_NAME);
+            Assert.Equal(served, File.ReadAllText(cache));
+        }
+    }
+
+    [Fact]
+    public void OutdatedVersionShowsTheUpdateAlertWhoseButtonOpensTheStore()
+    {
+        Game.Start();
+        CacheSettings("<settings lastRequiredGameVersion=\"1.6.5\" />");
+        ColorZenGameEngine engine = ColorZenGameEngine.Instance;
+        Host.Step();
+        Assert.Equal("Update Required", EtceteraAndroid.ShowingAlert[0]);
+
+        EtceteraAndroid.PressAlertButton();
+        Assert.Single(Host.OpenedUrls);
+        Assert.Contains("details?id=com.dalsatec.colorzen", Host.OpenedUrls[0]);
+    }
+
+    [Fact]
+    public void DeviceLockOrientationIsApplied()
+    {
+        Game.Start();
+        Screen.orientation = ScreenOrientation.LandscapeLeft;
+        Screen.autorotateToLandscapeLeft = Screen.autorotateToPortrait = true;
+        CacheSettings("<settings><DeviceSettings><Device type=\"" + SystemInfo.deviceModel + "\" lockOrientation=\"Portrait\" /></DeviceSettings></settings>");
+        ColorZenGameEngine engine = ColorZenGameEngine.Instance;
+        Host.Step();
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+        Assert.True(Screen.autorotateToPortrait);
+        Assert.False(Screen.autorotateToLandscapeLeft);
+    }
+
+    [Fact]
+    public void ConnectivityIsTrueWithTheServerAndFalseWithout()
+    {
+        Game.Start();
+        var engine = (ColorZenMobileGameEngine)ColorZenGameEngine.Instance;
+        bool? reachable = null;
+        engine.NetworkReachableResult += result => reachable = result;
+        engine.StartCoroutine(engine.CheckInternetConnectivity());
+        Assert.True(Game.RunUntil(() => reachable != null));
+        Assert.False(reachable.Value);
+
+        using (Game.Server())
+        {
+            reachable = null;
+            engine.StartCoroutine(engine.CheckInternetConnectivity());
+            Assert.True(Game.RunUntil(() => reachable != null));
+            Assert.True(reachable.Value);
+            Assert.True(engine.WasConnectedToInternetLastCheck);
+        }
+    }
+}
