@@ -290,12 +290,14 @@ public class BaseDataManager : IDataTransformer
 
     public void SetChapterPackToOrientOn(int chapterId)
     {
-        CZPlayerData.SetInt(CHAPTER_PACK_TO_ORIENT_ON, chapterId);
+        CZPlayerData.SetString(CHAPTER_PACK_TO_ORIENT_ON, chapterId.ToString());
     }
 
     public int GetChapterPackToOrientOn()
     {
-        return CZPlayerData.GetInt(CHAPTER_PACK_TO_ORIENT_ON);
+        int chapterId;
+        int.TryParse(CZPlayerData.GetString(CHAPTER_PACK_TO_ORIENT_ON), out chapterId);
+        return chapterId;
     }
 
     public void OwnChapter(int chapterName)
@@ -312,7 +314,7 @@ public class BaseDataManager : IDataTransformer
 
     public void UnlockChapter(int chapterName)
     {
-        CZPlayerData.SetInt(CHAPTER_PREFIX + chapterName.ToString(), 1);
+        UnlockLevel(chapterName, 1);
 
     }
 

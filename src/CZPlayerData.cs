@@ -12,13 +12,28 @@ public static class CZPlayerData
 
     public static IGameDataPlatform DataInterface { get; private set; }
 
+    /// <summary>
+    /// Whispersync where the game settings make it available, iCloud on iOS, else the local
+    /// preferences.
+    /// </summary>
     public static void SyncPlayerData()
     {
         if (DataInterface != null)
         {
             return;
         }
-        DataInterface = new LocalPrefsDataPlatform();
+        if (ColorZenGameEngine.Instance.GameSettings.WhisperSyncAvailable)
+        {
+            DataInterface = new AmazonCloudDataPlatform();
+        }
+        else if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            DataInterface = new AppleiCloudDataPlatform();
+        }
+        else
+        {
+            DataInterface = new LocalPrefsDataPlatform();
+        }
         DataInterface.StartPlatform();
     }
 

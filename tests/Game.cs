@@ -13,10 +13,17 @@ public static class Game
 {
     public static void Start()
     {
+        Restart();
+        Host.DataPath = Path.Combine(Path.GetTempPath(), "colorzen-tests", Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>Ends the running game and starts it again on the same saved data.</summary>
+    public static void Restart()
+    {
         Host.Reset();
+        typeof(CZPlayerData).GetProperty("DataInterface").SetValue(null, null);
         Host.Echo = Environment.GetEnvironmentVariable("TEST_ECHO") == "1";
         Host.Platform = RuntimePlatform.Android;
-        Host.DataPath = Path.Combine(Path.GetTempPath(), "colorzen-tests", Guid.NewGuid().ToString("N"));
         CachedDataManager.TempUnlockAllLevels = false;
         Host.Levels.Clear();
         Host.WwwRedirect = null;
@@ -26,6 +33,8 @@ public static class Game
     /// <summary>Loads a scene whose objects the builder makes, after a main camera.</summary>
     public static void Load(string scene, Action build = null)
     {
+        // Scenes open through CZLoadLevel, after the engine has booted.
+        Assert.NotNull(ColorZenGameEngine.Instance);
         Action<string> fill = null;
         fill = level =>
         {

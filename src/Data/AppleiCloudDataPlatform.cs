@@ -30,6 +30,7 @@ namespace Data
         public void StartPlatform()
         {
             RefreshTime = 5;
+            ColorZenGameEngine.Instance.StartCoroutine(AutoFlush());
         }
 
         void handleiCloudAvailableEvent()
