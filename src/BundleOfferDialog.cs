@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Belvono.Utilities.Extensions;
+using DaltaRa.Unity.Ext;
 
 public class BundleOfferDialog : BaseDialogController {
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using DaltaRa.Purchases;
 using System.Collections;
 
 public class CZStoreButton : CZButton

@@ -1,5 +1,5 @@
 using Belvono.Utilities.Extensions;
-using KronosCommon;
+using DaltaRa.Unity.Ext;
 using UnityEngine;
 
 public class ChapterParentController : MonoBehaviour

@@ -63,6 +63,19 @@ public abstract class ColorZenGameEngine : MonoBehaviour
     /// this lets us know when the second, correct event happens
     /// </summary>
     public event System.EventHandler<System.EventArgs> FocusChange;
+
+    /// <summary>
+    /// Raised with a product id and whether buying or restoring it succeeded.
+    /// </summary>
+    public static event Action<string, bool> OnEngineReceivedPurchaseResult;
+
+    public static void ReceivePurchaseResult(string productId, bool success)
+    {
+        if (OnEngineReceivedPurchaseResult != null)
+        {
+            OnEngineReceivedPurchaseResult(productId, success);
+        }
+    }
     
     static ColorZenGameEngine()
     {

@@ -6,6 +6,6 @@ public enum ListDirection
 	/// <summary>
 	/// This is the zero value, so a default ListDirection is horizontal.
 	/// </summary>
-	HORIZONTAL,
-	VERTICAL
+	Horizontal,
+	Vertical
 }

@@ -297,6 +297,15 @@ public class LocalizableText : MonoBehaviour
     }
 
     /// <summary>
+    /// Shows another string of the table from now on.
+    /// </summary>
+    public void SetStringId(string newStringId)
+    {
+        stringId = newStringId;
+        PopulateLocalizedText();
+    }
+
+    /// <summary>
     /// Raised once, at the end of Start.
     /// </summary>
     public event EventHandler<System.EventArgs> OnLocalizedTextReady;

@@ -97,6 +97,14 @@ public class PlayerDataManager
 		CheckPhotoSharingInited();
 	}
 
+	/// <summary>
+	/// Whether the store holds the supporter badge the player bought.
+	/// </summary>
+	public static bool IsPaidSupporter()
+	{
+		return ColorZenGameEngine.Instance.Store.IsPurchased(AlbeVia.IAP.Purchaser.SUPPORTER_PRODUCT_ID);
+	}
+
 	public static string GetUniqueGameIdentifier()
 	{
 		string playerIdentifier = CZPlayerData.GetString(UNIQUE_GAME_ID);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DaltaRa.Purchases;
 
 /// <summary>
 /// This component handles basic task of buying LevelPacks, requires UI elements for scrims and scripts with storewide event handlers

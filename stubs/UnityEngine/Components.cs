@@ -489,3 +489,9 @@ namespace UnityEngine
         public static int AttachCurrentThread() { return 0; }
     }
 }
+
+namespace UnityEngine.Purchasing
+{
+    /// <summary>Unity IAP's product kinds; no store is reached through it here.</summary>
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+}
