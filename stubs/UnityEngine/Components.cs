@@ -203,8 +203,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.transform.root == b.transform.root && a.GetComponent<Rigidbody>() == null) continue;
-                    if (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) continue;
+                    Rigidbody bodyA = Body(a), bodyB = Body(b);
+                    if (bodyA == null && bodyB == null || bodyA == bodyB) continue;
                     if (Overlap(a.bounds, b.bounds)) now.Add(new KeyValuePair<Collider, Collider>(a, b));
                 }
             foreach (var pair in now.Where(p => !s_contacts.Contains(p)).ToList()) Contact(pair, "Enter");
@@ -212,6 +212,17 @@ namespace UnityEngine
                 if (pair.Key && pair.Value) Contact(pair, "Exit");
             s_contacts.Clear();
             s_contacts.UnionWith(now);
+        }
+
+        /// <summary>A collider belongs to the rigidbody on its object or on the nearest parent.</summary>
+        private static Rigidbody Body(Collider c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+            {
+                Rigidbody body = t.GetComponent<Rigidbody>();
+                if (body != null) return body;
+            }
+            return null;
         }
 
         private static Vector3 Constrain(Vector3 v, RigidbodyConstraints c)

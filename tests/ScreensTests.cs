@@ -1,0 +1,127 @@
+using UnityEngine;
+using Xunit;
+
+public class ScreensTests
+{
+    private static tk2dSceneSelectorButton SceneButton(string name, string levelToLoad, Vector3 position)
+    {
+        var go = new GameObject(name);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>();
+        var button = go.AddComponent<tk2dButton>();
+        button.targetObject = go;
+        button.messageName = "onButtonDown";
+        var selector = go.AddComponent<tk2dSceneSelectorButton>();
+        selector.LevelToLoad = levelToLoad;
+        return selector;
+    }
+
+    [Fact]
+    public void SplashLoadsHomeAfterItsDelay()
+    {
+        Game.Start();
+        Game.Load("LAGLogo", () => new GameObject("Logo").AddComponent<LAGLogoLoaderComponent>());
+        Host.Run(1.3f);
+        Assert.Equal("LAGLogo", Application.loadedLevelName);
+        Host.Run(0.4f);
+        Assert.Equal("Home", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void HelpFromALevelReturnsToItAndReloadCountsAReplay()
+    {
+        Game.Start();
+        Game.Load("3-4", () => SceneButton("Help", "Help", Vector3.zero));
+        Game.Tap("Help");
+        Assert.Equal("Help", Application.loadedLevelName);
+        Assert.Equal("3-4", PlayerDataManager.ReturnToSceneFromHelp);
+
+        Game.Load("Help", () => SceneButton("Back", "BackFromHelp", Vector3.zero));
+        Game.Tap("Back");
+        Assert.Equal("3-4", Application.loadedLevelName);
+        Assert.Equal(string.Empty, PlayerDataManager.ReturnToSceneFromHelp);
+
+        Game.Load("3-4", () => SceneButton("Replay", "Reload", Vector3.zero));
+        Game.Tap("Replay");
+        Assert.Equal("3-4", Application.loadedLevelName);
+        Assert.Equal(1, CZLoadLevel.Reloads);
+    }
+
+    private static ChapterParentController ChapterPanel(string pack)
+    {
+        var panel = new GameObject(pack);
+        panel.SetActive(false);
+        var controller = panel.AddComponent<ChapterParentController>();
+        controller.chapterPackIdentifier = pack;
+        foreach (string child in new[] { "LevelLockedPanel", "ChapterButtons", "SwipeToMorePacks" })
+            new GameObject(child).transform.parent = panel.transform;
+        var buttons = panel.transform.Find("ChapterButtons");
+        new GameObject("LevelPackUI_BuyPackUpsell").transform.parent = buttons;
+        panel.SetActive(true);
+        return controller;
+    }
+
+    [Fact]
+    public void ChapterSelectShowsAnOwnedPackOpenAndALockedOneClosed()
+    {
+        Game.Start();
+        ChapterParentController owned = null, locked = null;
+        Game.Load("LevelPackUI", () =>
+        {
+            PlayerDataManager.GainOwnershipOfPack("NATURE");
+            owned = ChapterPanel("NATURE");
+            locked = ChapterPanel("SEASONS");
+        });
+        Host.Step();
+        Assert.False(owned.transform.Find("LevelLockedPanel").gameObject.activeSelf);
+        Assert.True(owned.transform.Find("ChapterButtons").gameObject.activeSelf);
+        Assert.True(owned.transform.Find("SwipeToMorePacks").gameObject.activeSelf);
+        Assert.True(locked.transform.Find("LevelLockedPanel").gameObject.activeSelf);
+        Assert.False(locked.transform.Find("ChapterButtons").gameObject.activeSelf);
+        Assert.False(locked.transform.Find("SwipeToMorePacks").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LevelSelectNamesItsButtonsAndMarksTheLastPlayedLevel()
+    {
+        Game.Start();
+        PlayerDataManager.CurrentChapter = 5;
+        LevelSelectButton[] buttons = new LevelSelectButton[3];
+        Game.Load("LevelSelectScene", () =>
+        {
+            PlayerDataManager.GainOwnershipOfPack("NATURE");
+            PlayerDataManager.DataManager.UnlockLevel(5, 2);
+            PlayerDataManager.setLastPlayedLevel("5-2");
+            var screen = new GameObject("LevelSelect");
+            screen.SetActive(false);
+            screen.AddComponent<LevelSelectScreen>();
+            var row = new GameObject("Row");
+            row.transform.parent = screen.transform;
+            for (int i = 0; i < 3; i++)
+            {
+                var button = new GameObject("Level" + (i + 1));
+                button.transform.parent = row.transform;
+                button.transform.position = new Vector3(2 * i, 0, 0);
+                button.AddComponent<BoxCollider>();
+                button.AddComponent<tk2dSprite>();
+                button.AddComponent<tk2dButton>();
+                buttons[i] = button.AddComponent<LevelSelectButton>();
+                buttons[i].LevelToLoad = (i + 1).ToString();
+                buttons[i].LevelSelectNumber = new GameObject("Number");
+                buttons[i].LevelSelectNumber.AddComponent<tk2dSprite>();
+                buttons[i].LevelLastPlayed = new GameObject("LastPlayed");
+                buttons[i].LevelLastPlayed.SetActive(false);
+            }
+            screen.SetActive(true);
+        });
+        Host.Step();
+        Assert.Equal("5-1", buttons[0].LevelToLoad);
+        Assert.True(buttons[1].LevelLastPlayed.activeSelf);
+        Assert.False(buttons[0].LevelLastPlayed.activeSelf);
+        Assert.Equal("CircleButtonLocked", buttons[2].GetComponent<tk2dSprite>().CurrentSprite.name);
+        Assert.False(buttons[2].collider.enabled);
+
+        Game.Tap(buttons[1].gameObject);
+        Assert.Equal("5-2", Application.loadedLevelName);
+    }
+}
