@@ -436,6 +436,7 @@ namespace UnityEngine
         public void Stop() { }
     }
 
+    [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
     {
         public string text { get; set; } = string.Empty;

@@ -98,8 +98,7 @@ namespace UnityEngine
                 if (child.Name == "GameObject") { Build(child, go.transform, pending); continue; }
                 Type type = Scene.FindType((string)child.Attribute("type"));
                 if (type == null) throw new InvalidDataException("Unknown component type " + child.Attribute("type"));
-                Component c = type == typeof(Transform) ? go.transform : (Component)Activator.CreateInstance(type, true);
-                if (c != go.transform) { c.m_gameObject = go; go.m_components.Add(c); }
+                Component c = type == typeof(Transform) ? go.transform : Add(go, type);
                 foreach (XElement field in child.Elements())
                 {
                     XElement f = field;
@@ -107,6 +106,18 @@ namespace UnityEngine
                 }
             }
             return go;
+        }
+
+        /// <summary>Adds a component to a prefab object, after the ones it requires, as the editor does.</summary>
+        private static Component Add(GameObject go, Type type)
+        {
+            foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type required in require.m_types)
+                    if (go.GetComponent(required) == null) Add(go, required);
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.m_gameObject = go;
+            go.m_components.Add(c);
+            return c;
         }
 
         private static void SetMember(object target, string member, XElement value, Transform root)
