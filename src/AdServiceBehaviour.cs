@@ -89,7 +89,7 @@ public class AdServiceBehaviour : MonoBehaviour
         StartCoroutine(TryToInit(true));
     }
 
-    public void RequestWatchAd(AdTypes adType)
+    public void RequestWatchAd(DaltaRa.Ads.AdTypes adType)
     {
         if (Application.isEditor == false)
         {
@@ -125,7 +125,7 @@ public class AdServiceBehaviour : MonoBehaviour
         }
         else
         {
-            this.FireAdFailed(AdTypes.None);
+            this.FireAdFailed(DaltaRa.Ads.AdTypes.None);
         }
     }
 
@@ -182,12 +182,12 @@ public class AdServiceBehaviour : MonoBehaviour
         
 		if (index >= this.availableAdUnits.Count)
 		{
-	        this.FireAdFailed(AdTypes.None);
+	        this.FireAdFailed(DaltaRa.Ads.AdTypes.None);
 		}
         yield break;
     }
 
-    IEnumerator TryToShowAd(AdTypes adType)
+    IEnumerator TryToShowAd(DaltaRa.Ads.AdTypes adType)
     {
         int index = 0;
 
@@ -324,7 +324,7 @@ public class AdServiceBehaviour : MonoBehaviour
         }
     }
 
-    private void FireAdFailed(AdTypes adTypes)
+    private void FireAdFailed(DaltaRa.Ads.AdTypes adTypes)
     {
         if (AdViewComplete != null)
         {
@@ -332,7 +332,7 @@ public class AdServiceBehaviour : MonoBehaviour
         }
     }
 
-    private void FireAdComplete(AdTypes adTypes)
+    private void FireAdComplete(DaltaRa.Ads.AdTypes adTypes)
     {
         if (AdViewComplete != null)
         {

@@ -40,26 +40,26 @@ public abstract class MediaBrixManager : MonoBehaviour
     public abstract string RewardsIdentifier { get; }
     public abstract GameObject NativeAdInterface { get; }
 
-    protected virtual void LoadAdUnit(AdTypes adType, MBVars vars = null)
+    protected virtual void LoadAdUnit(DaltaRa.Ads.AdTypes adType, MBVars vars = null)
     {
         string adIdentifier;
 		bool loadAd;
 
         switch(adType)
         {
-			case AdTypes.Views:
+			case DaltaRa.Ads.AdTypes.Views:
 				adIdentifier = this.ViewsIdentifier;
 				loadAd = !viewsAdLoading && !viewsAdLoaded;
 				viewsAdLoading = loadAd ? loadAd : viewsAdLoading;
 			break;
 
-            case AdTypes.Rewards:
+            case DaltaRa.Ads.AdTypes.Rewards:
                 adIdentifier = this.RewardsIdentifier;
 				loadAd = !rewardsAdLoading && !rewardsAdLoaded;
 				rewardsAdLoading = loadAd ? loadAd : rewardsAdLoading;
 			break;
 
-            case AdTypes.Interstitial:
+            case DaltaRa.Ads.AdTypes.Interstitial:
                 adIdentifier = this.FlexIdentifier;
 				loadAd = !flexAdLoading && !flexAdLoaded;
 				flexAdLoading = loadAd ? loadAd : flexAdLoading;
@@ -75,27 +75,27 @@ public abstract class MediaBrixManager : MonoBehaviour
         {
 			this.NativeAdInterface.BroadcastMessage(
 				"LoadAPI",
-				new Tuple<string, MBVars>(adIdentifier, vars),
+				new DaltaRa.Unity.Tuple<string, MBVars>(adIdentifier, vars),
 				SendMessageOptions.RequireReceiver
 			);
 		}
     }
 
-    public bool IsAdReady(AdTypes adType)
+    public bool IsAdReady(DaltaRa.Ads.AdTypes adType)
     {
 		bool result = false;
 		
         switch(adType)
         {
-			case AdTypes.Views:
+			case DaltaRa.Ads.AdTypes.Views:
             	result = this.viewsAdLoaded && !this.viewsUnavailable;
 			break;
 
-            case AdTypes.Rewards:
+            case DaltaRa.Ads.AdTypes.Rewards:
 				result = this.rewardsAdLoaded && !this.rewardsUnavailable;
 			break;
 
-            case AdTypes.Interstitial:
+            case DaltaRa.Ads.AdTypes.Interstitial:
 				result = this.flexAdLoaded && !this.flexUnavailable;
 			break;
         }
@@ -103,21 +103,21 @@ public abstract class MediaBrixManager : MonoBehaviour
 		return result;
     }
 	
-	public bool IsAdLoaded(AdTypes adType)
+	public bool IsAdLoaded(DaltaRa.Ads.AdTypes adType)
     {
 		bool result = false;
 		
         switch(adType)
         {
-			case AdTypes.Views:
+			case DaltaRa.Ads.AdTypes.Views:
 				result = this.viewsAdLoaded;
 			break;
 
-            case AdTypes.Rewards:
+            case DaltaRa.Ads.AdTypes.Rewards:
 				result = this.rewardsAdLoaded;
 			break;
 
-            case AdTypes.Interstitial:
+            case DaltaRa.Ads.AdTypes.Interstitial:
 				result = this.flexAdLoaded;
 			break;
         }
@@ -125,7 +125,7 @@ public abstract class MediaBrixManager : MonoBehaviour
 		return result;
     }
 
-    protected void OnAdCompleted(AdTypes adType, bool success)
+    protected void OnAdCompleted(DaltaRa.Ads.AdTypes adType, bool success)
     {
         if(AdViewComplete != null)
 		{			
@@ -191,7 +191,7 @@ public abstract class MediaBrixManager : MonoBehaviour
 		    viewsAdLoading = false;
 		    viewsAdLoaded = false;
 			
-			this.OnAdCompleted(AdTypes.Views, rewardAcquired);
+			this.OnAdCompleted(DaltaRa.Ads.AdTypes.Views, rewardAcquired);
 			
 			if(rewardAcquired)
 			{
@@ -202,14 +202,14 @@ public abstract class MediaBrixManager : MonoBehaviour
 		{
 		    flexAdLoading = false;
 		    flexAdLoaded = false;
-			this.OnAdCompleted(AdTypes.Interstitial, true);
+			this.OnAdCompleted(DaltaRa.Ads.AdTypes.Interstitial, true);
 		}
 	    else if (target.Equals(RewardsIdentifier))
 		{
 		    rewardsAdLoading = false;
 		    rewardsAdLoaded = false;
 			
-			this.OnAdCompleted(AdTypes.Rewards, rewardAcquired);
+			this.OnAdCompleted(DaltaRa.Ads.AdTypes.Rewards, rewardAcquired);
 			
 			if(rewardAcquired)
 			{

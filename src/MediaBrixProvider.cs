@@ -140,27 +140,27 @@ public class MediaBrixProvider : MediaBrixManager, IAdsProvider
         this.nativeAdContainer.BroadcastMessage
         (
 			"InitializeAPIProcessor",
-			new Tuple<string, string, string>(data.ServerUrl, data.AppID, gameObject.name),
+			new DaltaRa.Unity.Tuple<string, string, string>(data.ServerUrl, data.AppID, gameObject.name),
             SendMessageOptions.RequireReceiver
         );
 	}
 
 	public void ShowAd(
-		AdTypes adType,
+		DaltaRa.Ads.AdTypes adType,
 		MBVars mediaBrixVars = null,
 		string placementValue = "")
 	{
 		string adID;
 
-		if(adType == AdTypes.Rewards)
+		if(adType == DaltaRa.Ads.AdTypes.Rewards)
 		{
 			adID = RewardsIdentifier;
 		}
-		else if(adType == AdTypes.Views)
+		else if(adType == DaltaRa.Ads.AdTypes.Views)
 		{
 			adID = ViewsIdentifier;
 		}
-		else if(adType == AdTypes.Interstitial)
+		else if(adType == DaltaRa.Ads.AdTypes.Interstitial)
 		{
 			adID = FlexIdentifier;
 		}
@@ -183,14 +183,14 @@ public class MediaBrixProvider : MediaBrixManager, IAdsProvider
 	    }
 	}
 
-    private void LoadAndWaitToStartAd(AdTypes adType, MBVars vars)
+    private void LoadAndWaitToStartAd(DaltaRa.Ads.AdTypes adType, MBVars vars)
     {
         this.pendingShowAdAction = () => StartCoroutine(DelayShowingAd(adType));
         
         this.LoadAdUnit(adType, vars);
     }
 
-    private IEnumerator DelayShowingAd(AdTypes adType)
+    private IEnumerator DelayShowingAd(DaltaRa.Ads.AdTypes adType)
     {
         var waitTime = new WaitForSeconds(0.5f);
         yield return waitTime;
@@ -199,15 +199,15 @@ public class MediaBrixProvider : MediaBrixManager, IAdsProvider
         {
             string adID;
 
-            if(adType == AdTypes.Rewards)
+            if(adType == DaltaRa.Ads.AdTypes.Rewards)
             {
                 adID = RewardsIdentifier;
             }
-            else if(adType == AdTypes.Views)
+            else if(adType == DaltaRa.Ads.AdTypes.Views)
             {
                 adID = ViewsIdentifier;
             }
-            else if(adType == AdTypes.Interstitial)
+            else if(adType == DaltaRa.Ads.AdTypes.Interstitial)
             {
                 adID = FlexIdentifier;
             }
@@ -251,7 +251,7 @@ public class MediaBrixProvider : MediaBrixManager, IAdsProvider
 			(
 				delegate(MediaBrixAdTarget match) 
 				{
-					return match.SupportedTypes.HasAdType(AdTypes.Views);
+					return match.SupportedTypes.HasAdType(DaltaRa.Ads.AdTypes.Views);
 				}
 			);
 
@@ -276,7 +276,7 @@ public class MediaBrixProvider : MediaBrixManager, IAdsProvider
 			(
 				delegate(MediaBrixAdTarget match) 
 				{
-					return match.SupportedTypes.HasAdType(AdTypes.Interstitial);
+					return match.SupportedTypes.HasAdType(DaltaRa.Ads.AdTypes.Interstitial);
 				}
 			);
 
@@ -301,7 +301,7 @@ public class MediaBrixProvider : MediaBrixManager, IAdsProvider
 			(
 				delegate(MediaBrixAdTarget match) 
 				{
-					return match.SupportedTypes.HasAdType(AdTypes.Rewards);
+					return match.SupportedTypes.HasAdType(DaltaRa.Ads.AdTypes.Rewards);
 				}
 			);
 
@@ -328,7 +328,7 @@ public class MediaBrixProvider : MediaBrixManager, IAdsProvider
 
     #region Explicit Interface Functions
 
-    bool IAdsProvider.IsAdReady(AdTypes adType)
+    bool IAdsProvider.IsAdReady(DaltaRa.Ads.AdTypes adType)
     {
         return this.IsAdReady(adType);
     }

@@ -52,16 +52,16 @@ public class PlayHavenProvider : IAdsProvider
 
     #region IAdsProvider Functions
 
-    public bool IsAdReady(AdTypes adType)
+    public bool IsAdReady(DaltaRa.Ads.AdTypes adType)
     {
-        return isAdReady && adType == AdTypes.Interstitial;
+        return isAdReady && adType == DaltaRa.Ads.AdTypes.Interstitial;
     }
 
     #endregion IAdsProvider Functions
 
     #region IAdsProvider Methods
 
-    public void ShowAd(AdTypes adType, MBVars mediaBrixVars = null, string placementValue = "")
+    public void ShowAd(DaltaRa.Ads.AdTypes adType, MBVars mediaBrixVars = null, string placementValue = "")
     {
         if (!string.IsNullOrEmpty(placementValue))
         {
@@ -126,7 +126,7 @@ public class PlayHavenProvider : IAdsProvider
         {
             this.AdViewComplete(
                 this, 
-                new AdResultArgs(AdTypes.Interstitial, ResultType.Failed)
+                new AdResultArgs(DaltaRa.Ads.AdTypes.Interstitial, ResultType.Failed)
             );
         }
     }
@@ -146,7 +146,7 @@ public class PlayHavenProvider : IAdsProvider
                 // This is only firing the complete event on dismiss.  The person could have cancelled.
                 this.AdViewComplete(
                     this, 
-                    new AdResultArgs(AdTypes.Interstitial, result)
+                    new AdResultArgs(DaltaRa.Ads.AdTypes.Interstitial, result)
                 );
             }
             else
@@ -154,7 +154,7 @@ public class PlayHavenProvider : IAdsProvider
                 // We have to do this because there isn't a NoConnection result type available.
                 this.AdViewComplete(
                     this, 
-                    new AdResultArgs(AdTypes.Interstitial, ResultType.Failed)
+                    new AdResultArgs(DaltaRa.Ads.AdTypes.Interstitial, ResultType.Failed)
                 );
             }
         }
@@ -168,7 +168,7 @@ public class PlayHavenProvider : IAdsProvider
         {
             this.AdViewComplete(
                 this, 
-                new AdResultArgs(AdTypes.Interstitial, ResultType.Completed)
+                new AdResultArgs(DaltaRa.Ads.AdTypes.Interstitial, ResultType.Completed)
             );
         }
     }

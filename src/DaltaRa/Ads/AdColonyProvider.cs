@@ -86,7 +86,7 @@ namespace DaltaRa.Ads
 				}
 				else
 				{
-					this.nativeAdContainer.BroadcastMessage("ShowVideoAd", this.ZoneID, SendMessageOptions.DontRequireReceiver);
+					this.nativeAdContainer.BroadcastMessage("ShowAd", this.ZoneID, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			else
@@ -110,7 +110,7 @@ namespace DaltaRa.Ads
         {
             if (AdViewComplete != null)
             {
-				ResultType result = showed ? ResultType.ShowSucceed : ResultType.ShowFailed;
+				ResultType result = showed ? ResultType.Completed : ResultType.Failed;
                 AdViewComplete(this, new AdResultArgs(AdType.Views, result));
             }
         }
