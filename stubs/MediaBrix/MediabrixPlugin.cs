@@ -1,8 +1,9 @@
 /*
  * Stand-in for the MediaBrix ad plug-in: no ad network is reached. As the native plug-in does, it
  * answers one frame later by message to the game object that handles its callbacks
- * (CZMediaBrixManager): the service turns ready, an ad loads when asked, and showing it closes it
- * and changes the rewards.
+ * (CZMediaBrixManager): the service turns ready, an ad loads when asked, and a loaded ad shown
+ * plays through: it raises the rewards count, which the game reads to decide the reward, and
+ * closes. Showing an ad that is not loaded fails to load.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ public static class MediabrixPlugin
 {
     private static MonoBehaviour s_runner;
     private static string s_handler;
+    private static int s_rewards;
     private static readonly HashSet<string> s_loaded = new HashSet<string>();
 
     public static void Initialize(string baseUrl, string appId, string handlerName)
@@ -28,11 +30,16 @@ public static class MediabrixPlugin
 
     public static void Show(string adZone)
     {
-        if (!s_loaded.Remove(adZone)) return;
-        Later("onAdWillShow", adZone, "onRewardsDidChange", "onAdWillClose", "onAdDidClose");
+        if (!s_loaded.Remove(adZone))
+        {
+            Later("onAdLoadFailed", adZone);
+            return;
+        }
+        s_rewards++;
+        Later("onAdWillShow", adZone, "onRewardsDidChange", s_rewards.ToString(), "onAdWillClose", adZone, "onAdDidClose", adZone);
     }
 
-    private static void Later(string message, string argument, params string[] more)
+    private static void Later(params string[] messagesAndArguments)
     {
         if (s_runner == null)
         {
@@ -40,15 +47,15 @@ public static class MediabrixPlugin
             Object.DontDestroyOnLoad(go);
             s_runner = go.AddComponent<MonoBehaviour>();
         }
-        s_runner.StartCoroutine(Send(message, argument, more));
+        s_runner.StartCoroutine(Send(messagesAndArguments));
     }
 
-    private static IEnumerator Send(string message, string argument, string[] more)
+    private static IEnumerator Send(string[] messagesAndArguments)
     {
         yield return null;
         GameObject handler = GameObject.Find(s_handler);
         if (handler == null) yield break;
-        handler.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
-        foreach (string next in more) handler.SendMessage(next, argument, SendMessageOptions.DontRequireReceiver);
+        for (int i = 0; i + 1 < messagesAndArguments.Length; i += 2)
+            handler.SendMessage(messagesAndArguments[i], messagesAndArguments[i + 1], SendMessageOptions.DontRequireReceiver);
     }
 }

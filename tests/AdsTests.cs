@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class AdsTests
+{
+    private static CZWatchAdButton WatchButton(string name, AdTypes type, AdRewardTypes reward, Vector3 position)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>();
+        var button = go.AddComponent<CZWatchAdButton>();
+        button.AssociatedAdType = type;
+        button.AssociatedAdRewardType = reward;
+        button.ShowAssociatedRewardDialogAfter = true;
+        go.SetActive(true);
+        return button;
+    }
+
+    // The ad networks boot once per run (AutoInitAdManager and AdRewardManager keep static
+    // state), so the rewarded-ad paths share one boot.
+    [Fact]
+    public void WatchedAdsGrantSkipsAndTheLevelsTheRulesAllow()
+    {
+        Game.Start();
+        CZWatchAdButton skips = null, levels = null, rewardLevels = null;
+        Game.Load("Home", () =>
+        {
+            new GameObject("Ads").AddComponent<AutoInitAdManager>().adInitDelay = 0.1f;
+            skips = WatchButton("WatchForSkips", AdTypes.Rewards, AdRewardTypes.Skips, new Vector3(-4, 0, 0));
+            levels = WatchButton("WatchForLevels", AdTypes.Views, AdRewardTypes.Levels, new Vector3(0, 0, 0));
+            rewardLevels = WatchButton("RewardForLevels", AdTypes.Rewards, AdRewardTypes.Levels, new Vector3(4, 0, 0));
+        });
+        Host.Run(0.5f);
+        Assert.True(AdRewardManager.isAnyAdAvailable(AdTypes.Rewards));
+
+        int before = PlayerDataManager.DataManager.AvailableSkips;
+        Game.Tap(skips.gameObject);
+        Host.Run(0.2f);
+        Assert.Equal(before + AdRewardManager.REWARD_AMOUNT_SKIPS_MBRIX_REWARDS, PlayerDataManager.DataManager.AvailableSkips);
+        Assert.NotNull(CZGui.Instance.getDialogInSceneByName("EarnedFreeSkipsFromAdsDialog"));
+
+        List<string> granted = null;
+        System.EventHandler<AdViewResult> onDone = (s, e) => { if (e is LevelRewardAdView) granted = ((LevelRewardAdView)e).levelsRewarded; };
+        AdRewardManager.AdRewardManagerOnAdDone += onDone;
+        try
+        {
+            Assert.True(Game.RunUntil(() => AdRewardManager.isAnyAdAvailable(AdTypes.Views)));
+            Game.Tap(levels.gameObject);
+            Host.Run(0.2f);
+            Assert.Equal(AdRewardManager.REWARD_AMOUNT_LEVELS_VIEWS, granted.Count);
+            Assert.All(granted, level => Assert.True(PlayerDataManager.DataManager.IsLevelOwned(level)));
+            Assert.NotNull(CZGui.Instance.getDialogInSceneByName("EarnedFreeLevelsFromAdsDialog"));
+
+            // A rewards ad pays levels only in threes; its 10 levels pay none.
+            granted = null;
+            Assert.True(Game.RunUntil(() => AdRewardManager.isAnyAdAvailable(AdTypes.Rewards)));
+            Game.Tap(rewardLevels.gameObject);
+            Host.Run(0.2f);
+            Assert.Empty(granted);
+        }
+        finally
+        {
+            AdRewardManager.AdRewardManagerOnAdDone -= onDone;
+        }
+    }
+
+    [Fact]
+    public void UnityAdContinueGoesOnToTheNextLevel()
+    {
+        Game.Start();
+        Host.Levels.AddRange(new[] { "1-1", "1-2" });
+        CZWatchUnityAdButton watch = null;
+        Game.LoadLevel("1-1", 1, () =>
+        {
+            var go = new GameObject("WatchUnityAd");
+            go.AddComponent<BoxCollider>();
+            watch = go.AddComponent<CZWatchUnityAdButton>();
+        });
+        PlayerDataManager.incrementLevelsCompletedSinceLastRewardAd();
+        Assert.False(UnityAdsInterface.IsAvailable());
+        Host.Step();
+        Assert.True(UnityAdsInterface.IsAvailable());
+
+        Game.Tap(watch.gameObject);
+        Assert.Equal(0f, Time.timeScale);
+        Host.Step();
+        Host.Step();
+        Assert.Equal("1-2", Application.loadedLevelName);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0, PlayerDataManager.getLevelsCompletedSinceLastRewardsAd());
+    }
+}
