@@ -3,8 +3,8 @@
  * PaletteManager. The level's win colour is the palette colour at winColorIndex, which also
  * colours the border walls under the child "CameraBorder". Each combination of two shapes gives
  * the background its colour; once no live shape is left to move and combine, the level is won
- * when that colour is the win colour and lost otherwise. A win records the result and starts the
- * post-win sequence; a loss counts the fail and shows the help dialog or the failed-level dialog.
+ * when that colour is the win colour and lost otherwise. A win records the result, offers the
+ * screenshot prompt when the player shares photos, and starts the post-win sequence; a loss counts the fail and shows the help dialog or the failed-level dialog.
  */
 using System;
 using System.Collections;
@@ -112,6 +112,10 @@ public class ShapeManager : MonoBehaviour
         PlayerDataManager.incrementLevelsCompletedSinceLastRewardAd();
         LevelColorTransitionManager.previousLevelColor = WinColor;
         FailCounter.Reset();
+        if (PlayerDataManager.IsPlayerPhotoSharingEnabled())
+        {
+            new CaptureLevelScreenDialog().ShowDialog();
+        }
         yield return null;
 
         LevelPackData pack = LevelPackDataManager.GetLevelPackDataByLevelName(level);

@@ -1,0 +1,68 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StatsTests
+{
+    [Fact]
+    public void CompletingTheNamedLevelsCompletesTheAchievement()
+    {
+        Game.Start();
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, DynamicGameSettings.GAME_SETTING_FILE_NAME),
+            "<settings><Services><Service type=\"AmazonAchievements\" Platforms=\"Android\" /></Services></settings>");
+        ColorZenGameEngine engine = ColorZenGameEngine.Instance;
+        Host.Step();
+        Assert.IsType<AndroidAchievementManager>(engine.AchievementManager);
+        AGSAchievementsClient.Progress.Remove("first_steps");
+
+        PlayerDataManager.DataManager.CompleteLevel("1-1");
+        Assert.Equal(100f, AGSAchievementsClient.Progress["first_steps"]);
+    }
+
+    [Fact]
+    public void LevelStartAndEndReachGameAnalyticsWithTheLevelName()
+    {
+        Game.Start();
+        GA.SentEvents.Clear();
+        Game.LoadLevel("2-7");
+        Assert.Contains("Design:" + Stats.LEVEL_STARTED + "2-7", GA.SentEvents);
+
+        ShapeManager.Instance.StartCoroutine(ShapeManager.Instance.Lose());
+        Host.Step();
+        Assert.Contains(GA.SentEvents, e => e.StartsWith("Design:" + Stats.LEVEL_LOST + "2-7"));
+    }
+
+    [Fact]
+    public void ScreenshotSharedToTwitterPostsTheFileWithTheMessage()
+    {
+        Game.Start();
+        Game.LoadLevel("2-7");
+        new CaptureLevelScreenDialog().ShowDialog();
+        Host.Step();
+        Game.Tap("CameraButton");
+        Assert.True(Game.RunUntil(() => CZGui.Instance.getDialogInSceneByName(CZGui.DIALOG_PREFABNAME_SOCIAL_SHARING_DIALOG) != null));
+        string photo = Path.Combine(Application.persistentDataPath, "ColorZen-ScreenCapture.png");
+        Assert.True(File.Exists(photo));
+
+        TwitterCombo.Posts.Clear();
+        Game.Tap("ShareToTwitter");
+        Host.Run(0.2f);
+        Assert.Contains("I found my zen in Color Zen!|" + Application.persistentDataPath + "/ColorZen-ScreenCapture.png", TwitterCombo.Posts);
+    }
+
+    [Fact]
+    public void SupportButtonComposesAMailWithTheSupportId()
+    {
+        Game.Start();
+        Game.Load("Help", () =>
+        {
+            var go = new GameObject("Support");
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<CZSupportEmailButton>();
+        });
+        Game.Tap("Support");
+        string supportId = PackSyncServiceCall.GetPlatformId() + "||" + SystemInfo.deviceUniqueIdentifier + "||" + PlayerDataManager.GetUniqueGameIdentifier();
+        Assert.Equal("support@colorzen.example", EtceteraAndroid.LastEmail[0]);
+        Assert.Contains(supportId, EtceteraAndroid.LastEmail[1]);
+    }
+}
