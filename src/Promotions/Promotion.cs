@@ -165,18 +165,7 @@ namespace Promotions
                     isDisabled = true;
                 }
 
-                XMLNodeList nodeList = data.GetNodeList("LEVEL_PACK");
-                if (nodeList != null)
-                {
-                    PackDealInfo dealInfo;
-                    foreach (XMLNode packNode in nodeList)
-                    {
-                        dealInfo = new PackDealInfo(packNode, this);
-                        affectedPacks.Add(dealInfo);
-                    }
-                }
-
-                nodeList = data.GetNodeList("URL");
+                XMLNodeList nodeList = data.GetNodeList("URL");
                 promotionUrls = new SortedDictionary<PromotionUI, string>();
                 if (nodeList != null)
                 {
@@ -234,6 +223,19 @@ namespace Promotions
                 AvailableOn = StoresExtensions.ConvertToStoresEnum(fieldValue);
 
                 interstitialResourceId = data.GetValue("@INTERSTITIAL_RESOURCE_ID");
+
+                // The deals are read once the dates, versions and markets are known, since a pack
+                // takes a deal only from a promotion that is live.
+                nodeList = data.GetNodeList("LEVEL_PACK");
+                if (nodeList != null)
+                {
+                    PackDealInfo dealInfo;
+                    foreach (XMLNode packNode in nodeList)
+                    {
+                        dealInfo = new PackDealInfo(packNode, this);
+                        affectedPacks.Add(dealInfo);
+                    }
+                }
 
                 if (PromotionUpdatedEvent != null)
                 {
