@@ -92,3 +92,33 @@ public class AdsTests
         Assert.Equal(0, PlayerDataManager.getLevelsCompletedSinceLastRewardsAd());
     }
 }
+
+public class AdServiceTests
+{
+    [Fact]
+    public void AdServiceLoadsTheShippedSettingsAndShowsThroughTheChosenProvider()
+    {
+        Game.Start();
+        DynamicSettings settings = null;
+        Game.Load("Home", () => settings = new GameObject("DynamicSettings").AddComponent<DynamicSettings>());
+        Assert.Equal("1.6.3", settings.LastRequiredVersion);
+        Assert.NotNull(DaltaRa.Settings.AdSettings.GetAdGroup("Rewarded"));
+        Assert.True(Game.RunUntil(() => AdServiceBehaviour.Instance != null && AdServiceBehaviour.IsReady));
+        Assert.NotNull(settings.GetComponent("SELDELORAdColonyPlugin"));
+
+        DaltaRa.Ads.AdResultArgs result = null;
+        System.EventHandler<DaltaRa.Ads.AdResultArgs> onComplete = (s, e) => result = e;
+        AdServiceBehaviour.AdViewComplete += onComplete;
+        try
+        {
+            AdServiceBehaviour.Instance.RequestWatchAd("Rewarded");
+            Assert.True(Game.RunUntil(() => result != null));
+            Assert.Equal(DaltaRa.Ads.ResultType.Completed, result.adResult);
+            Assert.Equal(DaltaRa.Ads.AdTypes.Views, result.adType);
+        }
+        finally
+        {
+            AdServiceBehaviour.AdViewComplete -= onComplete;
+        }
+    }
+}
