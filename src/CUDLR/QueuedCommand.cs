@@ -2,8 +2,6 @@
  * Holds one command attribute together with its argument strings as a single unit.
  */
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using DaltaRa.Tests;
 
 
 namespace CUDLR {
