@@ -124,4 +124,49 @@ public class ScreensTests
         Game.Tap(buttons[1].gameObject);
         Assert.Equal("5-2", Application.loadedLevelName);
     }
+
+    [Fact]
+    public void HelpListSnapsToTheNextPageAfterADrag()
+    {
+        Game.Start();
+        ScrollableList list = null;
+        Game.Load("Help", () =>
+        {
+            var go = new GameObject("HelpList");
+            go.SetActive(false);
+            list = go.AddComponent<ScrollableList>();
+            list.GetComponent<BoxCollider>().size = new Vector3(30, 6, 1);
+            var snapper = new GameObject("Snapper");
+            snapper.transform.parent = go.transform;
+            list.listSnapper = snapper.AddComponent<ListSnapper>();
+            list.listSnapper.timeToSnap = 0.3f;
+            snapper.GetComponent<BoxCollider>().isTrigger = true;
+            for (int page = 0; page < 3; page++)
+            {
+                var item = new GameObject("Page" + page);
+                item.transform.parent = go.transform;
+                item.transform.localPosition = new Vector3(10 * page, 0, 0);
+                item.AddComponent<ListItem>();
+            }
+            go.SetActive(true);
+        });
+        int shown = -1;
+        Host.Step();
+        list.OnScrolledToItem += index => shown = index;
+
+        Vector3 from = Camera.main.WorldToScreenPoint(new Vector3(3, 0, 0));
+        Vector3 to = Camera.main.WorldToScreenPoint(new Vector3(-6, 0, 0));
+        Host.SetMouse(from, true);
+        Host.Step();
+        for (int i = 1; i <= 10; i++)
+        {
+            Host.SetMouse(Vector3.Lerp(from, to, i / 10f), true);
+            Host.Step();
+        }
+        Host.SetMouse(to, false);
+        Host.Step();
+        Assert.True(Game.RunUntil(() => shown >= 0, 3f));
+        Assert.Equal(1, shown);
+        Assert.Equal(0f, list.transform.Find("ChunkMover/Page1").position.x, 3);
+    }
 }
