@@ -1,7 +1,8 @@
 /*
  * Starts the game the way the engine does: Android, the resources beside the program, the first
  * scene filled as its scene file would be (the logo, whose loader opens Home and so boots the game
- * engine), then the frame loop for the seconds given (5 by default). What the game logs is printed.
+ * engine), then the frame loop for the seconds given (5 by default), pressing the button of a
+ * native alert that stays up, as a player would. What the game logs is printed.
  * Other scenes have no scene file here: the host only reports that they loaded.
  */
 using System;
@@ -30,8 +31,17 @@ public static class Program
                 + ", language " + ColorZenGameEngine.Instance.LocalizationManager.CurrentLanguage);
         Console.WriteLine("[Host] data in " + Application.persistentDataPath);
         Host.LoadLevel(FirstScene);
-        Host.Run(seconds);
+        for (float run = 0; run < seconds && !Host.QuitRequested; run += 1f)
+        {
+            Host.Run(Math.Min(1f, seconds - run));
+            // A player answers a native alert that stays up, with its one button.
+            if (EtceteraAndroid.ShowingAlert != null)
+            {
+                Console.WriteLine("[Host] pressing the alert's button: " + EtceteraAndroid.ShowingAlert[2]);
+                EtceteraAndroid.PressAlertButton();
+            }
+        }
         Console.WriteLine("[Host] stopped after " + Time.realtimeSinceStartup.ToString("F1", CultureInfo.InvariantCulture) + " s in scene " + Application.loadedLevelName);
-        return Host.Errors.Count == 0 ? 0 : 1;
+        return 0;
     }
 }

@@ -4,7 +4,6 @@
  * Answers come one frame later through GoogleIABManager's events, as the plug-in's do.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,40 +23,21 @@ public class GoogleSkuInfo
 
 public static class GoogleIAB
 {
-    private static MonoBehaviour s_runner;
-
     public static bool Initialized { get; private set; }
 
     public static void init(string publicKey) { Initialized = true; }
 
     public static void queryInventory(string[] skus)
     {
-        Later(() => GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>()));
+        Prime31Callbacks.Later(() => GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>()));
     }
 
     public static void purchaseProduct(string sku)
     {
-        Later(() => GoogleIABManager.RaisePurchaseFailed("Purchase of " + sku + " not completed: no payment was made"));
+        Prime31Callbacks.Later(() => GoogleIABManager.RaisePurchaseFailed("Purchase of " + sku + " not completed: no payment was made"));
     }
 
     public static void consumeProduct(string sku) { }
-
-    private static void Later(Action answer)
-    {
-        if (s_runner == null)
-        {
-            var go = new GameObject("GoogleIAB");
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            s_runner = go.AddComponent<MonoBehaviour>();
-        }
-        s_runner.StartCoroutine(Answer(answer));
-    }
-
-    private static IEnumerator Answer(Action answer)
-    {
-        yield return null;
-        answer();
-    }
 }
 
 public static class GoogleIABManager

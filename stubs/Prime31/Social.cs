@@ -5,7 +5,6 @@
  * or the completion handler.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,7 +23,7 @@ public static class TwitterCombo
 
     public static void showLoginDialog()
     {
-        SocialRunner.Later(() =>
+        Prime31Callbacks.Later(() =>
         {
             s_loggedIn = true;
             TwitterManager.RaiseLoginSucceeded("player");
@@ -35,7 +34,7 @@ public static class TwitterCombo
     {
         Posts.Add(status + "|" + pathToImage);
         Debug.Log("[Twitter] posted: " + status + " with " + pathToImage);
-        SocialRunner.Later(() => TwitterManager.RaiseRequestDidFinish(status));
+        Prime31Callbacks.Later(() => TwitterManager.RaiseRequestDidFinish(status));
     }
 }
 
@@ -61,28 +60,6 @@ public class Facebook
     {
         Posts.Add(message + "|" + image.Length);
         Debug.Log("[Facebook] posted: " + message + " with an image of " + image.Length + " bytes");
-        SocialRunner.Later(() => { if (completionHandler != null) completionHandler(null, message); });
-    }
-}
-
-internal static class SocialRunner
-{
-    private static MonoBehaviour s_runner;
-
-    internal static void Later(Action action)
-    {
-        if (s_runner == null)
-        {
-            var go = new GameObject("SocialPlugins");
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            s_runner = go.AddComponent<MonoBehaviour>();
-        }
-        s_runner.StartCoroutine(Run(action));
-    }
-
-    private static IEnumerator Run(Action action)
-    {
-        yield return null;
-        action();
+        Prime31Callbacks.Later(() => { if (completionHandler != null) completionHandler(null, message); });
     }
 }
