@@ -37,6 +37,7 @@ public class CZMediaBrixManager : MonoBehaviour, IAdProvider
     protected static CZMediaBrixManager m_kStaticInstance;
     protected int m_iLastValueOfRewards = 0;
     protected AdTypes m_eLastShowAdType;
+    protected AdRewardTypes m_eLastShowRewardType;
     
     protected float m_fTimeOfViewsLastShow = -1f;
     protected float m_fTimeOfRewardsLastShow = -1f;
@@ -299,6 +300,7 @@ public class CZMediaBrixManager : MonoBehaviour, IAdProvider
         if(IsAdReady(adType))
         {
             LastShowAdType = adType;
+            m_eLastShowRewardType = rewardType;
             if (adType == AdTypes.Views)
                 triggerViewsAd(rewardType);
             else if (adType == AdTypes.Rewards)
@@ -539,8 +541,10 @@ public class CZMediaBrixManager : MonoBehaviour, IAdProvider
         debugMediabrix("onAdWillClose: " + message);
     }
     
-    public void onAdDidClose(string message, AdRewardTypes adReward)
+    public void onAdDidClose(string message)
     {
+        // The plug-in's message carries the ad zone only; the reward is the one of the ad shown.
+        AdRewardTypes adReward = m_eLastShowRewardType;
         debugMediabrix("onAdDidClose: " + message);
         if(LastShowAdType==AdTypes.Rewards)
             startLoadingRewardsAd(adReward);
