@@ -369,6 +369,22 @@ namespace UnityEngine
         /// <summary>The last clip played once over the source.</summary>
         public AudioClip lastOneShot { get; private set; }
         public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+
+        /// <summary>A playing source's time runs with the frames and wraps at the clip's end when it loops.</summary>
+        internal static void Advance(float dt)
+        {
+            foreach (AudioSource source in Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>())
+            {
+                if (!source.isPlaying) continue;
+                source.time += dt;
+                float length = source.clip.length;
+                if (length > 0 && source.time >= length)
+                {
+                    if (source.loop) source.time %= length;
+                    else { source.time = 0; source.isPlaying = false; }
+                }
+            }
+        }
     }
 
     public class TrackedReference { }

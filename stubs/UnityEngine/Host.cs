@@ -79,6 +79,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Scene.LiveBehaviours())
                 if (mb.enabled && mb.m_started && !mb.m_destroyed) Messages.Call(mb, "FixedUpdate");
             Physics.Step(Time.deltaTime);
+            AudioSource.Advance(dt);
             foreach (MonoBehaviour mb in Scene.LiveBehaviours())
                 if (mb.enabled && mb.m_started && !mb.m_destroyed) Messages.Call(mb, "Update");
             Coroutines.Step(false);
