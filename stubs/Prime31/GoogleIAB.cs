@@ -10,15 +10,12 @@ using UnityEngine;
 public class GooglePurchase
 {
     public string productId;
-    public string orderId;
-    public string purchaseToken;
 }
 
 public class GoogleSkuInfo
 {
     public string productId;
     public string price;
-    public string title;
 }
 
 public static class GoogleIAB

@@ -150,7 +150,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_pressedThisFrame; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_releasedThisFrame; }
         public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_keysUp.Contains(key); }
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
@@ -174,9 +173,9 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static int level { get; private set; } = 3;
-        public static void IncreaseLevel(bool applyExpensiveChanges) { level++; }
-        public static void DecreaseLevel(bool applyExpensiveChanges) { level--; }
+        private static int s_level = 3;
+        public static void IncreaseLevel(bool applyExpensiveChanges) { s_level++; }
+        public static void DecreaseLevel(bool applyExpensiveChanges) { s_level--; }
     }
 
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
@@ -196,7 +195,6 @@ namespace UnityEngine
         private class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -218,19 +216,13 @@ namespace UnityEngine
 
         public static bool HasKey(string key)
         {
-            return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
+            return Data.Ints.ContainsKey(key) || Data.Strings.ContainsKey(key);
         }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             int v;
             return Data.Ints.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float v;
-            return Data.Floats.TryGetValue(key, out v) ? v : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -240,15 +232,11 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Remove(key); Data.Ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); Data.Floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value; Save(); }
-
-        public static void DeleteKey(string key) { Remove(key); Save(); }
 
         private static void Remove(string key)
         {
             Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
             Data.Strings.Remove(key);
         }
 
@@ -278,8 +266,5 @@ namespace UnityEngine
         public static void LogError(object message) { Write(message, LogType.Error); }
         public static void LogError(object message, Object context) { Write(message, LogType.Error); }
         public static void LogException(Exception exception) { Write(exception, LogType.Exception); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static bool isDebugBuild { get { return false; } }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
@@ -42,7 +40,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public int width { get; private set; }
         public int height { get; private set; }
-        public byte[] EncodeToPNG() { return BlankPng; }
     }
 
     public class Material : Object
@@ -56,7 +53,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public void SetColor(string propertyName, Color value) { m_properties[propertyName] = value; }
-        public Color GetColor(string propertyName) { object v; return m_properties.TryGetValue(propertyName, out v) ? (Color)v : Color.white; }
         public void SetTexture(string propertyName, Texture texture) { m_properties[propertyName] = texture; }
     }
 
@@ -126,18 +122,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public override Bounds bounds
-        {
-            get { return new Bounds(transform.TransformPoint(center), transform.lossyScale * (radius * 2f)); }
-        }
-    }
-
-    public class MeshCollider : Collider { }
-
     public class Collision
     {
         public Collision(Collider collider) { this.collider = collider; }
@@ -157,16 +141,12 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
-        public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public Vector3 centerOfMass { get; set; }
         public RigidbodyConstraints constraints { get; set; }
-        public void AddForce(Vector3 force) { velocity += force / mass; }
-        public void MovePosition(Vector3 position) { transform.position = position; }
     }
 
     public class Joint : Component
@@ -259,13 +239,6 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray, 0f); }
 
         public static RaycastHit[] SphereCastAll(Ray ray, float radius) { return Cast(ray, radius); }
-
-        public static bool Raycast(Ray ray, out RaycastHit hit)
-        {
-            RaycastHit[] hits = Cast(ray, 0f).OrderBy(h => h.distance).ToArray();
-            hit = hits.FirstOrDefault();
-            return hits.Length > 0;
-        }
 
         private static RaycastHit[] Cast(Ray ray, float radius)
         {
@@ -362,7 +335,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public float volume { get; set; } = 1f;
         public float time { get; set; }
-        public bool playOnAwake { get; set; }
         public void Play() { isPlaying = clip != null; time = 0; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }

@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t) { Scene.QueueDestroy(obj, t); }
 
-        public static void DestroyImmediate(Object obj) { Scene.DestroyNow(obj); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -71,14 +69,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) { return Prefabs.Clone(original); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Prefabs.Clone(original); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Prefabs.Clone(original);
-            GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-            if (go != null) { go.transform.position = position; go.transform.rotation = rotation; }
-            return copy;
-        }
     }
 
     public sealed class GameObject : Object
@@ -305,11 +295,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
         public static void print(object message) { Debug.Log(message); }
-
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(Coroutines.After(time, () => Messages.Send(gameObject, methodName, null, SendMessageOptions.DontRequireReceiver)));
-        }
     }
 
     public class Transform : Component, IEnumerable

@@ -55,8 +55,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
         private static Object LoadFile(string path)
         {
             string basePath = Path.Combine(Host.ResourcesPath, path);
@@ -66,8 +64,6 @@ namespace UnityEngine
                     return new TextAsset { name = Path.GetFileName(path), m_text = File.ReadAllText(basePath + ext) };
             return null;
         }
-
-        public static void UnloadUnusedAssets() { }
     }
 
     internal static class Prefabs

@@ -264,8 +264,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
@@ -289,12 +287,6 @@ namespace UnityEngine
             s_running.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static IEnumerator After(float seconds, Action action)
-        {
-            yield return new WaitForSeconds(seconds);
-            action();
         }
 
         internal static void Stop(MonoBehaviour owner, string name)
