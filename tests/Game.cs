@@ -128,6 +128,12 @@ public static class Game
         }
     }
 
+    /// <summary>Writes the settings file the game cached from an earlier run, read at the next start.</summary>
+    public static void CacheSettings(string settings)
+    {
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, DynamicGameSettings.GAME_SETTING_FILE_NAME), settings);
+    }
+
     /// <summary>Runs frames until the condition holds; network answers come in real time.</summary>
     public static bool RunUntil(Func<bool> condition, float seconds = 10f)
     {

@@ -3,6 +3,19 @@ using Xunit;
 
 public class PlayTests
 {
+    /// <summary>Drags red into green in a level whose win colour is blue, and waits for the loss.</summary>
+    private static void PlayALosingLevel(string level)
+    {
+        Shape red = null;
+        Game.LoadLevel(level, 1, () =>
+        {
+            red = Game.MakeShape("Red", new Vector3(-3, 0, 0), 0);
+            Game.MakeShape("Green", new Vector3(1, 0, 0), 2);
+        });
+        Game.Drag(red.gameObject, new Vector3(2, 0, 0));
+        Host.Run(1.5f);
+    }
+
     [Fact]
     public void DragMovesTheShapeAndItsLinkedShapes()
     {
@@ -76,14 +89,7 @@ public class PlayTests
         Game.Start();
         for (int attempt = 1; attempt <= 2; attempt++)
         {
-            Shape red = null;
-            Game.LoadLevel("1-15", 1, () =>
-            {
-                red = Game.MakeShape("Red", new Vector3(-3, 0, 0), 0);
-                Game.MakeShape("Green", new Vector3(1, 0, 0), 2);
-            });
-            Game.Drag(red.gameObject, new Vector3(2, 0, 0));
-            Host.Run(1.5f);
+            PlayALosingLevel("1-15");
             Assert.Equal(attempt, ShapeManager.Instance.FailCounter.GetConsecutiveFails());
         }
         Assert.NotNull(GameObject.Find("InGameBorderColorTutorialAnimation(Clone)"));
@@ -96,14 +102,7 @@ public class PlayTests
     public void FirstFailShowsTheFailedLevelDialogWhoseReplayReloads()
     {
         Game.Start();
-        Shape red = null;
-        Game.LoadLevel("1-12", 1, () =>
-        {
-            red = Game.MakeShape("Red", new Vector3(-3, 0, 0), 0);
-            Game.MakeShape("Green", new Vector3(1, 0, 0), 2);
-        });
-        Game.Drag(red.gameObject, new Vector3(2, 0, 0));
-        Host.Run(1.5f);
+        PlayALosingLevel("1-12");
         Assert.NotNull(GameObject.Find("FailedLevelDialog(Clone)"));
 
         Game.Tap("ReplayIcon");

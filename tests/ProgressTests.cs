@@ -80,8 +80,7 @@ public class ProgressTests
     public void WhispersyncKeepsTheDataWhenTheSettingsEnableIt()
     {
         Game.Start();
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, DynamicGameSettings.GAME_SETTING_FILE_NAME),
-            "<settings><Services><Service type=\"AmazonWhisperSync\" Platforms=\"Android\" /></Services></settings>");
+        Game.CacheSettings("<settings><Services><Service type=\"AmazonWhisperSync\" Platforms=\"Android\" /></Services></settings>");
         ColorZenGameEngine engine = ColorZenGameEngine.Instance;
         Host.Step();
         Assert.IsType<Data.AmazonCloudDataPlatform>(CZPlayerData.DataInterface);

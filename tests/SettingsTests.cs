@@ -5,11 +5,6 @@ using Xunit;
 
 public class SettingsTests
 {
-    private static void CacheSettings(string settings)
-    {
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, DynamicGameSettings.GAME_SETTING_FILE_NAME), settings);
-    }
-
     [Fact]
     public void PollFetchesTheServedSettingsRaisesTheUpdateAndCachesThem()
     {
@@ -34,7 +29,7 @@ public class SettingsTests
     public void OutdatedVersionShowsTheUpdateAlertWhoseButtonOpensTheStore()
     {
         Game.Start();
-        CacheSettings("<settings lastRequiredGameVersion=\"1.6.5\" />");
+        Game.CacheSettings("<settings lastRequiredGameVersion=\"1.6.5\" />");
         ColorZenGameEngine engine = ColorZenGameEngine.Instance;
         Host.Step();
         Assert.Equal("Update Required", EtceteraAndroid.ShowingAlert[0]);
@@ -50,7 +45,7 @@ public class SettingsTests
         Game.Start();
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         Screen.autorotateToLandscapeLeft = Screen.autorotateToPortrait = true;
-        CacheSettings("<settings><DeviceSettings><Device type=\"" + SystemInfo.deviceModel + "\" lockOrientation=\"Portrait\" /></DeviceSettings></settings>");
+        Game.CacheSettings("<settings><DeviceSettings><Device type=\"" + SystemInfo.deviceModel + "\" lockOrientation=\"Portrait\" /></DeviceSettings></settings>");
         ColorZenGameEngine engine = ColorZenGameEngine.Instance;
         Host.Step();
         Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);

@@ -8,8 +8,7 @@ public class StatsTests
     public void CompletingTheNamedLevelsCompletesTheAchievement()
     {
         Game.Start();
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, DynamicGameSettings.GAME_SETTING_FILE_NAME),
-            "<settings><Services><Service type=\"AmazonAchievements\" Platforms=\"Android\" /></Services></settings>");
+        Game.CacheSettings("<settings><Services><Service type=\"AmazonAchievements\" Platforms=\"Android\" /></Services></settings>");
         ColorZenGameEngine engine = ColorZenGameEngine.Instance;
         Host.Step();
         Assert.IsType<AndroidAchievementManager>(engine.AchievementManager);
