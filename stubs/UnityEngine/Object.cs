@@ -212,7 +212,6 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
     }
 
     public class Component : Object
@@ -246,13 +245,12 @@ namespace UnityEngine
             m_gameObject.BroadcastMessage(methodName, parameter, options);
         }
 
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Animation animation { get { return m_gameObject.animation; } }
+        public Collider collider { get { return m_gameObject.collider; } }
+        public Renderer renderer { get { return m_gameObject.renderer; } }
+        public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
+        public Camera camera { get { return m_gameObject.camera; } }
+        public ParticleSystem particleSystem { get { return m_gameObject.particleSystem; } }
     }
 
     public class Behaviour : Component
