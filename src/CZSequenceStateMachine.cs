@@ -138,7 +138,6 @@ public class CZSequenceStateMachine
 
     private void processTerminalStep(String sequenceStep)
     {
-        terminateSequence();
         switch(sequenceStep)
         {
             case SEQ_TERMINAL_GOTO_NEXT_LEVEL_IN_PACK:
@@ -159,6 +158,7 @@ public class CZSequenceStateMachine
                 encounteredProblem();
                 break;
         }
+        terminateSequence();
     }
 
     private void processSampleWinStep(String sequenceStep)

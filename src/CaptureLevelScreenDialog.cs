@@ -13,6 +13,14 @@ public class CaptureLevelScreenDialog : BaseDialogController
 	private ShareLevelScreenDialog shareDialog = null;
 	private tk2dButton[] screenCapButtons;
 	private MonoBehaviour coroutineRunner = null;
+	private bool isCapturing = false;
+
+	/// <summary>
+	/// True while the prompt is up, and after a tap on its camera until the share dialog it opens is closed.
+	/// </summary>
+	public bool IsShowing {
+		get { return dialogObject != null || isCapturing || CZGui.Instance.getDialogInSceneByName(CZGui.DIALOG_PREFABNAME_SOCIAL_SHARING_DIALOG) != null; }
+	}
 	
 	
 	public CaptureLevelScreenDialog() : base(PREFAB_NAME) {
@@ -66,6 +74,7 @@ public class CaptureLevelScreenDialog : BaseDialogController
 	
 	private void HandleScreenCapButtonPressedEvent(tk2dButton source) {
 		coroutineRunner.StopAllCoroutines();
+		isCapturing = true;
 		HideDialog();
 		CZGui.Instance.showCameraFlash();
 		coroutineRunner.StartCoroutine(WaitThenCaptureScreen());
@@ -104,6 +113,7 @@ public class CaptureLevelScreenDialog : BaseDialogController
 		} else {
 			shareDialog.ShowDialog();
 		}
+		isCapturing = false;
 	}
 	
 	#endregion

@@ -101,9 +101,16 @@ public class Shape : MonoBehaviour, DaltaRa.Input.IInputActor
             if (link.LinkedShape != null && link.LinkedShape.isAlive)
             {
                 link.LinkedShape.UpdateShapeVelocity(LinkedVelocity(velocity, link.MovementAxes), true);
+                if ((link.MovementAxes & MirrorAxes) != 0 && velocity != Vector2.zero)
+                {
+                    UsedReflectionAbility = true;
+                }
             }
         }
     }
+
+    private const int MirrorAxes = ShapeMovementLinkage.MOVEMENT_X_MIRROR | ShapeMovementLinkage.MOVEMENT_Y_MIRROR
+        | ShapeMovementLinkage.MOVEMENT_X_MIRRORS_Y | ShapeMovementLinkage.MOVEMENT_Y_MIRRORS_X;
 
     private static Vector2 LinkedVelocity(Vector2 velocity, int axes)
     {

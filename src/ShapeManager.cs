@@ -4,7 +4,8 @@
  * colours the border walls under the child "CameraBorder". Each combination of two shapes gives
  * the background its colour; once no live shape is left to move and combine, the level is won
  * when that colour is the win colour and lost otherwise. A win records the result, offers the
- * screenshot prompt when the player shares photos, and starts the post-win sequence; a loss counts the fail and shows the help dialog or the failed-level dialog.
+ * screenshot prompt when the player shares photos, and starts the post-win sequence once the
+ * prompt has gone; a loss counts the fail and shows the help dialog or the failed-level dialog.
  */
 using System;
 using System.Collections;
@@ -114,7 +115,13 @@ public class ShapeManager : MonoBehaviour
         FailCounter.Reset();
         if (PlayerDataManager.IsPlayerPhotoSharingEnabled())
         {
-            new CaptureLevelScreenDialog().ShowDialog();
+            // The sequence's scene load would take the prompt away: it starts once the prompt has gone.
+            CaptureLevelScreenDialog capturePrompt = new CaptureLevelScreenDialog();
+            capturePrompt.ShowDialog();
+            while (capturePrompt.IsShowing)
+            {
+                yield return null;
+            }
         }
         yield return null;
 

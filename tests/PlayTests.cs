@@ -16,6 +16,19 @@ public class PlayTests
         Host.Run(1.5f);
     }
 
+    /// <summary>Drags red into blue in a level whose win colour is blue, and waits out the win and its screenshot prompt.</summary>
+    private static void PlayAWinningLevel(string level, string optionalVictoryLevel = "")
+    {
+        Shape red = null;
+        Game.LoadLevel(level, 1, () =>
+        {
+            red = Game.MakeShape("Red", new Vector3(-3, 0, 0), 0);
+            Game.MakeShape("Blue", new Vector3(1, 0, 0), 1);
+        }).optionalVictoryLevel = optionalVictoryLevel;
+        Game.Drag(red.gameObject, new Vector3(2, 0, 0));
+        Host.Run(5f);
+    }
+
     [Fact]
     public void DragMovesTheShapeAndItsLinkedShapes()
     {
@@ -37,6 +50,7 @@ public class PlayTests
         Assert.True(dragged.transform.position.x > -3.5f);
         Assert.True(linked.transform.position.x < -6.5f);
         Assert.Equal(-3f, linked.transform.position.y, 3);
+        Assert.True(Shape.UsedReflectionAbility);
         Assert.Equal(Game.Palette[0], dragged.CurrentColor);
         Assert.Equal(Game.Palette[1], ShapeManager.Instance.WinColor);
     }
@@ -78,8 +92,41 @@ public class PlayTests
         Assert.False(blue.isAlive);
         Host.Run(1.5f);
         Assert.True(PlayerDataManager.DataManager.IsLevelCompleted(1, 1));
+        // The screenshot prompt stays up until a tap; then the sequence goes on.
+        Host.Run(1f);
+        Assert.NotNull(GameObject.Find("CameraButton"));
+        Game.Tap(blue.gameObject);
+        Host.Run(0.2f);
         Assert.Equal("1-2", Application.loadedLevelName);
         Assert.Equal(Game.Palette[1], LevelColorTransitionManager.previousLevelColor);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void WonLevelWithAVictoryLevelGoesThere()
+    {
+        Game.Start();
+        Host.Levels.AddRange(new[] { "Home", "1-1", "1-2" });
+        PlayAWinningLevel("1-1", "Home");
+        Assert.Equal("Home", Application.loadedLevelName);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void LastSampleLevelWonOffersTheParentPackWhichSellsAndClosesToThePacks()
+    {
+        Game.Start();
+        PlayAWinningLevel("13-10");
+        Assert.NotNull(CZGui.Instance.getDialogInSceneByName("NaturePackUpsellDialog"));
+
+        CZPlayerData.SetInt("HAS_SEEN_BUNDLE_OFFER", 1);
+        Game.Tap("BuyPackButton");
+        Billing.Pay("levelpack1");
+        Assert.True(PlayerDataManager.checkPlayerOwnsPack("NATURE"));
+
+        Game.Tap("CloseIcon");
+        Host.Step();
+        Assert.Equal("LevelPackUI", Application.loadedLevelName);
         Assert.Empty(Host.Errors);
     }
 
@@ -110,19 +157,42 @@ public class PlayTests
         Assert.Equal(1, CZLoadLevel.Reloads);
     }
 
+    /// <summary>Loses 7-5 twice, so that the fail dialog offers the skip, with 7-6 owned.</summary>
+    private static void LoseTwiceWhereASkipIsOffered()
+    {
+        Host.Levels.AddRange(new[] { "7-5", "7-6" });
+        PlayALosingLevel("7-5");
+        PlayerDataManager.DataManager.OwnLevel(7, 6);
+        PlayALosingLevel("7-5");
+        Assert.NotNull(GameObject.Find("SkipUpsell"));
+    }
+
     [Fact]
-    public void SkipUsesASkipMarksTheLevelAndLoadsTheNext()
+    public void SkipButtonUsesASkipMarksTheLevelAndLoadsTheNext()
     {
         Game.Start();
-        Host.Levels.AddRange(new[] { "7-5", "7-6" });
-        Game.LoadLevel("7-5");
-        PlayerDataManager.DataManager.OwnLevel(7, 6);
+        LoseTwiceWhereASkipIsOffered();
         int skips = PlayerDataManager.DataManager.AvailableSkips;
 
-        SkipManager.TrySkipToNextLevel();
+        Game.Tap("SkipButton");
         Host.Step();
         Assert.Equal(skips - 1, PlayerDataManager.DataManager.AvailableSkips);
         Assert.True(PlayerDataManager.DataManager.HasLevelBeenSkipped(7, 5));
         Assert.Equal("7-6", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void SkipButtonWithoutSkipsOpensTheSkipPurchasesWhichEndUnpaid()
+    {
+        Game.Start();
+        LoseTwiceWhereASkipIsOffered();
+        PlayerDataManager.DataManager.AvailableSkips = 0;
+
+        Game.Tap("SkipButton");
+        Assert.NotNull(CZGui.Instance.getDialogInSceneByName(CZGui.DIALOG_PREFABNAME_SKIP_PURCHASES_DIALOG));
+        Game.Tap("BuySkipPack10Button");
+        Host.Run(0.2f);
+        Assert.Equal(0, PlayerDataManager.DataManager.AvailableSkips);
+        Assert.Equal("7-5", Application.loadedLevelName);
     }
 }
