@@ -1,6 +1,7 @@
 /*
  * The strip of shortcuts under a scrolling list: one shortcut per list item, made from the
- * shortcut prefab and laid out left to right. Updated is raised when the strip is made anew.
+ * shortcut prefab and laid out left to right, once the list has made its items. Updated is raised
+ * when the strip is made anew.
  */
 using System;
 using UnityEngine;
@@ -13,9 +14,34 @@ public class ShortcutPanel : MonoBehaviour
 
     public event EventHandler<EventArgs> Updated;
 
+    private bool listInitialized;
+
+    void Awake()
+    {
+        if (list != null)
+        {
+            list.OnListInitialized += HandleListInitialized;
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (list != null)
+        {
+            list.OnListInitialized -= HandleListInitialized;
+        }
+    }
+
+    private void HandleListInitialized()
+    {
+        listInitialized = true;
+        CreateShortcuts();
+    }
+
     public void CreateShortcuts()
     {
-        if (list == null || shortcutPrefab == null)
+        // Before the list's Start has made its items, the strip is built when it has.
+        if (list == null || shortcutPrefab == null || !listInitialized)
         {
             return;
         }

@@ -81,30 +81,28 @@ public class ScreensTests
         Assert.False(locked.transform.Find("SwipeToMorePacks").gameObject.activeSelf);
     }
 
-    [Fact]
-    public void LevelSelectNamesItsButtonsAndMarksTheLastPlayedLevel()
+    /// <summary>The current chapter's level select as its scene holds it: a row of level buttons numbered from 1.</summary>
+    private static LevelSelectButton[] LoadLevelSelect(int count, System.Action before = null)
     {
-        Game.Start();
-        PlayerDataManager.CurrentChapter = 5;
-        LevelSelectButton[] buttons = new LevelSelectButton[3];
+        LevelSelectButton[] buttons = new LevelSelectButton[count];
         Game.Load("LevelSelectScene", () =>
         {
-            PlayerDataManager.GainOwnershipOfPack("NATURE");
-            PlayerDataManager.DataManager.UnlockLevel(5, 2);
-            PlayerDataManager.setLastPlayedLevel("5-2");
+            if (before != null) before();
             var screen = new GameObject("LevelSelect");
             screen.SetActive(false);
             screen.AddComponent<LevelSelectScreen>();
             var row = new GameObject("Row");
             row.transform.parent = screen.transform;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < count; i++)
             {
                 var button = new GameObject("Level" + (i + 1));
                 button.transform.parent = row.transform;
                 button.transform.position = new Vector3(2 * i, 0, 0);
                 button.AddComponent<BoxCollider>();
                 button.AddComponent<tk2dSprite>();
-                button.AddComponent<tk2dButton>();
+                var tk2d = button.AddComponent<tk2dButton>();
+                tk2d.targetObject = button;
+                tk2d.messageName = "onButtonDown";
                 buttons[i] = button.AddComponent<LevelSelectButton>();
                 buttons[i].LevelToLoad = (i + 1).ToString();
                 buttons[i].LevelSelectNumber = new GameObject("Number");
@@ -115,6 +113,20 @@ public class ScreensTests
             screen.SetActive(true);
         });
         Host.Step();
+        return buttons;
+    }
+
+    [Fact]
+    public void LevelSelectNamesItsButtonsAndMarksTheLastPlayedLevel()
+    {
+        Game.Start();
+        PlayerDataManager.CurrentChapter = 5;
+        LevelSelectButton[] buttons = LoadLevelSelect(3, () =>
+        {
+            PlayerDataManager.GainOwnershipOfPack("NATURE");
+            PlayerDataManager.DataManager.UnlockLevel(5, 2);
+            PlayerDataManager.setLastPlayedLevel("5-2");
+        });
         Assert.Equal("5-1", buttons[0].LevelToLoad);
         Assert.True(buttons[1].LevelLastPlayed.activeSelf);
         Assert.False(buttons[0].LevelLastPlayed.activeSelf);
@@ -126,15 +138,38 @@ public class ScreensTests
     }
 
     [Fact]
+    public void FirstLevelTappedOnAFreshLevelSelectIsTheNewPlayersFirstClick()
+    {
+        Game.Start();
+        PlayerDataManager.CurrentChapter = 1;
+        LevelSelectButton[] buttons = LoadLevelSelect(1);
+        GA.SentEvents.Clear();
+
+        Game.Tap(buttons[0].gameObject);
+        Assert.Contains("Quality:NUE:" + NueEvent.FIRST_LEVEL_CLICKED, GA.SentEvents);
+        Assert.Equal("1-1", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void HelpListSnapsToTheNextPageAfterADrag()
     {
         Game.Start();
         ScrollableList list = null;
+        GameObject dots = null;
         Game.Load("Help", () =>
         {
+            // The strip of dots starts before its list.
+            dots = new GameObject("Dots");
+            dots.SetActive(false);
+            var dot = new GameObject("Dot");
+            dot.AddComponent<tk2dSprite>();
+            var panel = dots.AddComponent<ShortcutPanel>();
+            panel.shortcutPrefab = dot;
             var go = new GameObject("HelpList");
             go.SetActive(false);
             list = go.AddComponent<ScrollableList>();
+            panel.list = list;
+            dots.AddComponent<ListShortcutHandler>().list = list;
             list.GetComponent<BoxCollider>().size = new Vector3(30, 6, 1);
             var snapper = new GameObject("Snapper");
             snapper.transform.parent = go.transform;
@@ -148,6 +183,7 @@ public class ScreensTests
                 item.transform.localPosition = new Vector3(10 * page, 0, 0);
                 item.AddComponent<ListItem>();
             }
+            dots.SetActive(true);
             go.SetActive(true);
         });
         int shown = -1;
@@ -168,5 +204,7 @@ public class ScreensTests
         Assert.True(Game.RunUntil(() => shown >= 0, 3f));
         Assert.Equal(1, shown);
         Assert.Equal(0f, list.transform.Find("ChunkMover/Page1").position.x, 3);
+        Assert.Equal(3, dots.transform.childCount);
+        Assert.Equal(1f, dots.transform.GetChild(1).GetComponent<tk2dSprite>().color.a);
     }
 }

@@ -74,6 +74,7 @@ public class UITests
             GameObject menu = GameObject.Find("PauseMenu");
             Assert.NotNull(menu);
             Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("icon_classic", GameObject.Find("LevelPackIcon").GetComponent<tk2dSprite>().CurrentSprite.name);
 
             Game.Tap("CloseIcon");
             Assert.Same(menu, closed);
