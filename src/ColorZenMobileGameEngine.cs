@@ -62,6 +62,9 @@ public class ColorZenMobileGameEngine : ColorZenGameEngine
         DebugUtils.LoggedMessage += MobileLoggingHandler;
         DebugUtils.LoggedWarning += MobileWarnLoggingHandler;
         DebugUtils.LoggedError += MobileErrorLoggingHandler;
+        DaltaRa.Diagnostics.DebugUtils.LoggedMessage += (sender, e) => MobileLoggingHandler(sender, new DebugUtils.DebugEventArgs(e.Message, e.IsFromUnityRuntime));
+        DaltaRa.Diagnostics.DebugUtils.LoggedWarning += (sender, e) => MobileWarnLoggingHandler(sender, new DebugUtils.DebugEventArgs(e.Message, e.IsFromUnityRuntime));
+        DaltaRa.Diagnostics.DebugUtils.LoggedError += (sender, e) => MobileErrorLoggingHandler(sender, new DebugUtils.DebugEventArgs(e.Message, e.IsFromUnityRuntime));
     }
 
     protected override void InitializeEngine()

@@ -11,6 +11,7 @@ public class LevelReleaseManager
 	public LevelReleaseManager(DynamicGameSettings gameSettings)
 	{
 		levelReleases = new Dictionary<LevelPackIdentifier, LevelReleaseData>();
+		HandleGameSettingsUpdated(gameSettings.XmlRoot);
 		gameSettings.GameSettingsUpdated += HandleGameSettingsUpdated;
 	}
 	

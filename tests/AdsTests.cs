@@ -21,7 +21,7 @@ public class AdsTests
     // The ad networks boot once per run (AutoInitAdManager and AdRewardManager keep static
     // state), so the rewarded-ad paths share one boot.
     [Fact]
-    public void WatchedAdsGrantSkipsAndTheLevelsTheRulesAllow()
+    public void WatchedAdsGrantSkipsAndTheLevelsTheRulesAllowAndAnAdLeftEarlyNothing()
     {
         Game.Start();
         CZWatchAdButton skips = null, levels = null, rewardLevels = null;
@@ -42,7 +42,13 @@ public class AdsTests
         Assert.NotNull(CZGui.Instance.getDialogInSceneByName("EarnedFreeSkipsFromAdsDialog"));
 
         List<string> granted = null;
-        System.EventHandler<AdViewResult> onDone = (s, e) => { if (e is LevelRewardAdView) granted = ((LevelRewardAdView)e).levelsRewarded; };
+        object provider = null;
+        AdViewResult last = null;
+        System.EventHandler<AdViewResult> onDone = (s, e) =>
+        {
+            if (e is LevelRewardAdView) { granted = ((LevelRewardAdView)e).levelsRewarded; provider = s; }
+            last = e;
+        };
         AdRewardManager.AdRewardManagerOnAdDone += onDone;
         try
         {
@@ -53,12 +59,30 @@ public class AdsTests
             Assert.All(granted, level => Assert.True(PlayerDataManager.DataManager.IsLevelOwned(level)));
             Assert.NotNull(CZGui.Instance.getDialogInSceneByName("EarnedFreeLevelsFromAdsDialog"));
 
+            // While MediaBrix loads its next video, AdColony's bridge shows one and it pays too.
+            granted = null;
+            Game.Tap(levels.gameObject);
+            Host.Run(0.2f);
+            Assert.IsType<Ads.AdColonyProvider>(provider);
+            Assert.Equal(AdRewardManager.REWARD_AMOUNT_LEVELS_VIEWS, granted.Count);
+
             // A rewards ad pays levels only in threes; its 10 levels pay none.
             granted = null;
             Assert.True(Game.RunUntil(() => AdRewardManager.isAnyAdAvailable(AdTypes.Rewards)));
             Game.Tap(rewardLevels.gameObject);
             Host.Run(0.2f);
             Assert.Empty(granted);
+
+            // A skips ad the player leaves before its reward pays nothing.
+            before = PlayerDataManager.DataManager.AvailableSkips;
+            Assert.True(Game.RunUntil(() => CZMediaBrixManager.getInstance().IsAdReady(AdTypes.Rewards)));
+            typeof(MediabrixPlugin).GetField("s_closeNextAdEarly", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
+            last = null;
+            Game.Tap(skips.gameObject);
+            Host.Run(1.5f);
+            Assert.False(last.result);
+            Assert.False(last.failedToShow);
+            Assert.Equal(before, PlayerDataManager.DataManager.AvailableSkips);
         }
         finally
         {

@@ -36,7 +36,9 @@ public class BootTests
             Host.Step();
             Assert.True(second == null);
             Assert.Same(engine, ColorZenGameEngine.Instance);
-            Assert.Empty(Host.Errors);
+            // Offline, the settings poll fails and the framework's log says so.
+            Assert.Contains(Host.Errors, e => e.StartsWith("Web request error - "));
+            Assert.Empty(Game.Errors);
         }
         finally
         {

@@ -38,6 +38,12 @@ public static class Game
         Time.timeScale = 1f;
     }
 
+    /// <summary>The errors the game logged, less the failed settings poll of a run without the server.</summary>
+    public static System.Collections.Generic.IEnumerable<string> Errors
+    {
+        get { return Host.Errors.FindAll(e => !e.StartsWith("Web request error - ")); }
+    }
+
     /// <summary>Loads a scene whose objects the builder makes, after a main camera.</summary>
     public static void Load(string scene, Action build = null)
     {

@@ -99,7 +99,7 @@ public class PlayTests
         Host.Run(0.2f);
         Assert.Equal("1-2", Application.loadedLevelName);
         Assert.Equal(Game.Palette[1], LevelColorTransitionManager.previousLevelColor);
-        Assert.Empty(Host.Errors);
+        Assert.Empty(Game.Errors);
     }
 
     [Fact]
@@ -109,7 +109,7 @@ public class PlayTests
         Host.Levels.AddRange(new[] { "Home", "1-1", "1-2" });
         PlayAWinningLevel("1-1", "Home");
         Assert.Equal("Home", Application.loadedLevelName);
-        Assert.Empty(Host.Errors);
+        Assert.Empty(Game.Errors);
     }
 
     [Fact]
@@ -127,7 +127,7 @@ public class PlayTests
         Game.Tap("CloseIcon");
         Host.Step();
         Assert.Equal("LevelPackUI", Application.loadedLevelName);
-        Assert.Empty(Host.Errors);
+        Assert.Empty(Game.Errors);
     }
 
     [Fact]

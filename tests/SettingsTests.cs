@@ -40,6 +40,24 @@ public class SettingsTests
     }
 
     [Fact]
+    public void PackUnreleasedInTheCachedSettingsShowsUnreleasedWhenThePackScreenOpens()
+    {
+        Game.Start();
+        Game.CacheSettings("<settings><LEVEL_PACK_RELEASES><PACK IDENTIFIER_CODE=\"SEASONS\" RELEASE_DATE=\"4102444800\" RELEASED=\"false\" /></LEVEL_PACK_RELEASES></settings>");
+        GameObject released = null, unreleased = null;
+        Game.Load("LevelPackUI", () =>
+        {
+            var gate = new GameObject("SeasonsRelease").AddComponent<LevelReleaseEnabledObject>();
+            gate.packIdentifier = LevelPackIdentifier.SEASONS;
+            gate.levelReleasedChunk = released = new GameObject("Released");
+            gate.levelUnreleasedChunk = unreleased = new GameObject("Unreleased");
+        });
+        Host.Step();
+        Assert.True(unreleased.activeSelf);
+        Assert.False(released.activeSelf);
+    }
+
+    [Fact]
     public void DeviceLockOrientationIsApplied()
     {
         Game.Start();

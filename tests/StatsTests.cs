@@ -32,9 +32,12 @@ public class StatsTests
     }
 
     [Fact]
-    public void ScreenshotSharedToTwitterPostsTheFileWithTheMessage()
+    public void ScreenshotSharedToTwitterPostsTheFileWithTheMessageAndCompletesItsAchievements()
     {
         Game.Start();
+        Game.CacheSettings("<settings><Services><Service type=\"AmazonAchievements\" Platforms=\"Android\" /></Services></settings>");
+        ColorZenGameEngine engine = ColorZenGameEngine.Instance;
+        Host.Step();
         Game.LoadLevel("2-7");
         new CaptureLevelScreenDialog().ShowDialog();
         Host.Step();
@@ -47,6 +50,8 @@ public class StatsTests
         Game.Tap("ShareToTwitter");
         Host.Run(0.2f);
         Assert.Contains("I found my zen in Color Zen!|" + Application.persistentDataPath + "/ColorZen-ScreenCapture.png", TwitterCombo.Posts);
+        Assert.Equal(100f, AGSAchievementsClient.Progress["photographer"]);
+        Assert.Equal(100f, AGSAchievementsClient.Progress["tweeted"]);
     }
 
     [Fact]

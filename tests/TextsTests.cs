@@ -75,7 +75,7 @@ public class TextsTests
         {
             string day = "yyyy-MM-ddTHH:mm:ssZ";
             string live = "<PROMO IDENTIFIER_CODE=\"SAMSUNG_PROMO\" NewUsersOnly=\"false\" DISABLED=\"false\" START_TIME=\"" + DateTime.UtcNow.AddDays(-2).ToString(day)
-                + "\" END_TIME=\"" + DateTime.UtcNow.AddDays(2).ToString(day) + "\" Markets=\"GooglePlay\"><LEVEL_PACK IDENTIFIER_CODE=\"NATURE\" Price=\"0.49\" OldPrice=\"0.99\" /></PROMO>";
+                + "\" END_TIME=\"" + DateTime.UtcNow.AddDays(2).ToString(day) + "\" Markets=\"GooglePlay\" INTERSTITIAL_RESOURCE_ID=\"SAMSUNG_PROMO\"><LEVEL_PACK IDENTIFIER_CODE=\"NATURE\" Price=\"0.49\" OldPrice=\"0.99\" /></PROMO>";
             string tooNew = "<PROMO IDENTIFIER_CODE=\"NONE\" NewUsersOnly=\"false\" START_TIME=\"" + DateTime.UtcNow.AddDays(-2).ToString(day)
                 + "\" END_TIME=\"" + DateTime.UtcNow.AddDays(2).ToString(day) + "\" MinVersion=\"9.0.0\" Markets=\"GooglePlay\"><LEVEL_PACK IDENTIFIER_CODE=\"SERENITY\" Price=\"0.29\" /></PROMO>";
             File.WriteAllText(Path.Combine(Host.DataPath, "www/mobile/live/dynamicGameSettings.xml"),
@@ -97,7 +97,7 @@ public class TextsTests
                     go.SetActive(false);
                     var ui = go.AddComponent<PromoUIManager>();
                     typeof(PromoUIManager).GetField("promoDialog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                        .SetValue(ui, Resources.Load("Promotions/SAMSUNG_PROMO"));
+                        .SetValue(ui, Resources.Load(promotions.PickBestActivePromo().ResourceId));
                     go.SetActive(true);
                 });
                 Host.Step();

@@ -80,7 +80,7 @@ public class UITests
             Assert.Same(menu, closed);
             Assert.Null(GameObject.Find("PauseMenu"));
             Assert.Equal(1f, Time.timeScale);
-            Assert.Empty(Host.Errors);
+            Assert.Empty(Game.Errors);
         }
         finally
         {

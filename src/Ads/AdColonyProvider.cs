@@ -1,20 +1,27 @@
 /*
- * The AdColony ad source of the game's reward ads: one object kept across scenes. A video loads
- * for the ad types asked for, and a shown video reports through AdViewComplete with this AdColony
- * object as sender; a video that was not loaded fails to show.
+ * The AdColony ad source of the game's reward ads: one object kept across scenes, which shows
+ * through the native AdColony bridge, found by name as the ad service's AdColony provider finds
+ * it. The bridge's finished-video answer reports through AdViewComplete with this AdColony object
+ * as sender.
  */
 using System;
-using System.Collections;
+using DaltaRa.Ads;
+using DaltaRa.Ads.AdColony;
 using UnityEngine;
 
 namespace Ads
 {
 	public class AdColonyProvider : AdColony, IAdProvider
 	{
+		public static string
+			appID = "YOUR_ADCOLONY_APP_ID",
+			zoneID = "YOUR_ADCOLONY_ZONE_ID";
+
 		private static AdColonyProvider instance;
 
 		private int adsTypesToLoad = AdLoadFlags.AD_LOAD_NONE;
-		private bool videoLoaded = false;
+		private INativeAdColony nativeAdColony;
+		private AdTypes shownAdType;
 
 		public event EventHandler<AdViewResult> AdViewComplete;
 
@@ -34,7 +41,16 @@ namespace Ads
 
 		public void Initialize()
 		{
-			StartCoroutine(LoadVideo());
+			Type bridgeType = Type.GetType("SELDELORAdColonyPlugin");
+			if (bridgeType != null)
+			{
+				nativeAdColony = gameObject.AddComponent(bridgeType) as INativeAdColony;
+			}
+			if (nativeAdColony != null)
+			{
+				nativeAdColony.SetOnVideoFinishedDelegate(OnVideoFinished);
+				nativeAdColony.InitializeAdProvider(new AdColonyZone(zoneID, appID, "Android", new AdUnit("Views", "1")));
+			}
 		}
 
 		public void SetAdsTypesToLoad(int loadFlags)
@@ -44,12 +60,13 @@ namespace Ads
 
 		public bool IsAdReady(AdTypes adType)
 		{
-			return videoLoaded && (adsTypesToLoad & LoadFlagFor(adType)) != 0;
+			return nativeAdColony != null && (adsTypesToLoad & LoadFlagFor(adType)) != 0 && nativeAdColony.IsAdAvailable(zoneID);
 		}
 
 		public void ShowAd(AdTypes adType, AdRewardTypes rewardType, int rewardAmount)
 		{
-			StartCoroutine(PlayVideo(adType));
+			shownAdType = adType;
+			nativeAdColony.ShowAd(zoneID);
 		}
 
 		private static int LoadFlagFor(AdTypes adType)
@@ -62,22 +79,12 @@ namespace Ads
 			}
 		}
 
-		private IEnumerator LoadVideo()
+		private void OnVideoFinished(bool showed)
 		{
-			yield return null;
-			videoLoaded = true;
-		}
-
-		private IEnumerator PlayVideo(AdTypes adType)
-		{
-			bool ready = IsAdReady(adType);
-			videoLoaded = false;
-			yield return null;
 			if (AdViewComplete != null)
 			{
-				AdViewComplete(this, new AdViewResult(adType, ready, !ready));
+				AdViewComplete(this, new AdViewResult(shownAdType, showed, !showed));
 			}
-			StartCoroutine(LoadVideo());
 		}
 	}
 }

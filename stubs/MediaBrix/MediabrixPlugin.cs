@@ -3,7 +3,8 @@
  * answers one frame later by message to the game object that handles its callbacks
  * (CZMediaBrixManager): the service turns ready, an ad loads when asked, and a loaded ad shown
  * plays through: it raises the rewards count, which the game reads to decide the reward, and
- * closes. Showing an ad that is not loaded fails to load.
+ * closes. Showing an ad that is not loaded fails to load. Only the tests set s_closeNextAdEarly,
+ * so that the next ad shown closes before its reward, as a player who leaves it early.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +15,7 @@ public static class MediabrixPlugin
     private static MonoBehaviour s_runner;
     private static string s_handler;
     private static int s_rewards;
+    private static bool s_closeNextAdEarly;
     private static readonly HashSet<string> s_loaded = new HashSet<string>();
 
     public static void Initialize(string baseUrl, string appId, string handlerName)
@@ -33,6 +35,12 @@ public static class MediabrixPlugin
         if (!s_loaded.Remove(adZone))
         {
             Later("onAdLoadFailed", adZone);
+            return;
+        }
+        if (s_closeNextAdEarly)
+        {
+            s_closeNextAdEarly = false;
+            Later("onAdWillShow", adZone, "onAdWillClose", adZone, "onAdDidClose", adZone);
             return;
         }
         s_rewards++;
