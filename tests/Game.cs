@@ -14,7 +14,7 @@ public static class Game
     public static void Start()
     {
         Restart();
-        Host.DataPath = Path.Combine(Path.GetTempPath(), "colorzen-tests", Guid.NewGuid().ToString("N"));
+        Host.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     }
 
     /// <summary>Ends the running game and starts it again on the same saved data.</summary>

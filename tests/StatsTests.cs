@@ -49,7 +49,7 @@ public class StatsTests
         TwitterCombo.Posts.Clear();
         Game.Tap("ShareToTwitter");
         Host.Run(0.2f);
-        Assert.Contains("I found my zen in Color Zen!|" + Application.persistentDataPath + "/ColorZen-ScreenCapture.png", TwitterCombo.Posts);
+        Assert.Contains("I found my zen!|" + Application.persistentDataPath + "/ColorZen-ScreenCapture.png", TwitterCombo.Posts);
         Assert.Equal(100f, AGSAchievementsClient.Progress["photographer"]);
         Assert.Equal(100f, AGSAchievementsClient.Progress["tweeted"]);
     }
