@@ -309,6 +309,7 @@ public class CZSequenceStateMachine
                 }
                 break;
             case SEQ_WIN_SAMPLE_SHOW_PACK_UPSELL:
+                unregisterToListenToNextAdSample();
                 if (stepArguments != null && stepArguments.ContainsKey(StepArgs.PurchasedPack))
                 {
                     nextStep = SEQ_TERMINAL_GOTO_FIRST_LEVEL_IN_PARENT_PACK;
@@ -316,7 +317,6 @@ public class CZSequenceStateMachine
                 else if (stepArguments != null && stepArguments.ContainsKey(StepArgs.ViewsAdLevelsReceived))
                 {
                     nextStep = SEQ_TERMINAL_GOTO_LEVEL_UNLOCKED_BY_ADS;
-                    unregisterToListenToNextAdSample();
                 }
                 else
                 {

@@ -27,6 +27,10 @@ public class TrackIdleTime : MonoBehaviour {
 	
 	// Update is called every frame, if the MonoBehaviour is enabled.
 	private void Update () {
+		timeSinceLastInteraction += Time.deltaTime;
+		if (timeSinceLastInteraction > (hadRecentInteraction ? idleTimerRecentInteraction : idleTimeUnattended)) {
+			triggerIdleMode();
+		}
 	}
 	
 	private void triggerIdleMode() {

@@ -19,11 +19,16 @@ public class AdsTests
     }
 
     // The ad networks boot once per run (AutoInitAdManager and AdRewardManager keep static
-    // state), so the rewarded-ad paths share one boot.
+    // state), so the rewarded-ad paths share one boot. The run starts where the last sample
+    // level's pack upsell was closed, whose ad listener must not take the skips ad.
     [Fact]
     public void WatchedAdsGrantSkipsAndTheLevelsTheRulesAllowAndAnAdLeftEarlyNothing()
     {
         Game.Start();
+        PlayTests.PlayAWinningLevel("13-10");
+        Game.Tap("CloseIcon");
+        Host.Step();
+        Assert.Equal("LevelPackUI", Application.loadedLevelName);
         CZWatchAdButton skips = null, levels = null, rewardLevels = null;
         Game.Load("Home", () =>
         {
@@ -40,6 +45,7 @@ public class AdsTests
         Host.Run(0.2f);
         Assert.Equal(before + AdRewardManager.REWARD_AMOUNT_SKIPS_MBRIX_REWARDS, PlayerDataManager.DataManager.AvailableSkips);
         Assert.NotNull(CZGui.Instance.getDialogInSceneByName("EarnedFreeSkipsFromAdsDialog"));
+        Assert.Empty(Game.Errors);
 
         List<string> granted = null;
         object provider = null;

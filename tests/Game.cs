@@ -27,8 +27,6 @@ public static class Game
         typeof(AGSClient).GetField("ServiceReadyEvent", flags).SetValue(null, null);
         typeof(AGSClient).GetField("ServiceNotReadyEvent", flags).SetValue(null, null);
         typeof(AGSClient).GetField("s_ready", flags).SetValue(null, false);
-        // Nor an ad listener of an earlier run's post-win sequence.
-        typeof(AdRewardManager).GetField("AdRewardManagerOnAdDone", flags).SetValue(null, null);
         Host.Echo = Environment.GetEnvironmentVariable("TEST_ECHO") == "1";
         Host.Platform = RuntimePlatform.Android;
         CachedDataManager.TempUnlockAllLevels = false;

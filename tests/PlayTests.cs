@@ -17,7 +17,7 @@ public class PlayTests
     }
 
     /// <summary>Drags red into blue in a level whose win colour is blue, and waits out the win and its screenshot prompt.</summary>
-    private static void PlayAWinningLevel(string level, string optionalVictoryLevel = "")
+    internal static void PlayAWinningLevel(string level, string optionalVictoryLevel = "")
     {
         Shape red = null;
         Game.LoadLevel(level, 1, () =>

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Data;
 using UnityEngine;
 using Xunit;
@@ -121,18 +120,32 @@ public class UITests
     }
 
     [Fact]
-    public void TrackIdleTimeRestartsOnAButtonPress()
+    public void IdleTimeLoadsTheDemoSceneAndAPressRestartsIt()
     {
         Game.Start();
-        Game.Load("Home");
-        var idle = new GameObject("Idle").AddComponent<TrackIdleTime>();
-        var button = Game.Make<CZTestButton>("Test", new Vector3(2, 0, 0));
-        Host.Step();
-        FieldInfo recent = typeof(TrackIdleTime).GetField("hadRecentInteraction", BindingFlags.Instance | BindingFlags.NonPublic);
-        Assert.False((bool)recent.GetValue(idle));
+        CZTestButton button = null;
+        Game.Load("Home", () =>
+        {
+            var idle = new GameObject("Idle").AddComponent<TrackIdleTime>();
+            idle.idleTimerRecentInteraction = 5f;
+            idle.idleTimeUnattended = 10f;
+            idle.demoSceneName = "Demo";
+            button = Game.Make<CZTestButton>("Test", new Vector3(2, 0, 0));
+        });
+        Host.Run(8f);
+        Assert.Equal("Home", Application.loadedLevelName);
 
         Game.Tap(button.gameObject);
-        Assert.True((bool)recent.GetValue(idle));
+        Host.Run(4.5f);
+        Assert.Equal("Home", Application.loadedLevelName);
+
+        // A press on empty space reaches it through the InputHandler.
+        new GameObject("Input").AddComponent<InputHandler>();
+        Game.Tap(new GameObject("Nothing"));
+        Host.Run(4.5f);
+        Assert.Equal("Home", Application.loadedLevelName);
+        Host.Run(1f);
+        Assert.Equal("Demo", Application.loadedLevelName);
     }
 
     private class Flag : ConditionChecker, IDynamicData
