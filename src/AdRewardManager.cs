@@ -53,7 +53,7 @@ public class AdRewardManager
 	/// </summary>
 	public static int REWARD_AMOUNT_LEVELS_VIEWS = 3;
 	public static int REWARD_AMOUNT_SKIPS_VIEWS = 1;
-	public static int REWARD_AMOUNT_LEVELS_MBRIX_REWARDS = 10;
+	public static int REWARD_AMOUNT_LEVELS_MBRIX_REWARDS = 9;
 	public static int REWARD_AMOUNT_SKIPS_MBRIX_REWARDS = 2;
 	public static int REWARD_AMOUNT_LEVELS_INTERSTITIAL = 3;
 	public static int REWARD_AMOUNT_SKIPS_INTERSTITIAL = 1;
@@ -231,7 +231,8 @@ public class AdRewardManager
 			
 			rv = true;	
 			AdViewResult result = onSuccessfulAdWatchComplete(null, adType, rewardType);
-			AdRewardManagerOnAdDone(null,result);
+			if (AdRewardManagerOnAdDone != null)
+				AdRewardManagerOnAdDone(null,result);
 		}
 		else
 		{

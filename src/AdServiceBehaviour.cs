@@ -28,8 +28,10 @@ public class AdServiceBehaviour : MonoBehaviour
     #region Unity Functions
     public void Awake()
     {
-        this.availableProviders = new SortedList<int, IAdsProvider>();
-        this.availableAdUnits = new SortedList<int, AdUnit>();
+        // Equal priorities are kept, in the order the settings list them.
+        Comparer<int> byPriority = Comparer<int>.Create((a, b) => a > b ? 1 : -1);
+        this.availableProviders = new SortedList<int, IAdsProvider>(byPriority);
+        this.availableAdUnits = new SortedList<int, AdUnit>(byPriority);
 
         AdServiceBehaviour.instance = this;
     }
@@ -182,7 +184,7 @@ public class AdServiceBehaviour : MonoBehaviour
         
 		if (index >= this.availableAdUnits.Count)
 		{
-	        this.FireAdFailed(DaltaRa.Ads.AdTypes.None);
+	        this.FireAdFailed(group.ContainedTypes);
 		}
         yield break;
     }

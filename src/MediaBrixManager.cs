@@ -229,14 +229,17 @@ public abstract class MediaBrixManager : MonoBehaviour
 		
 		if (target.Equals(ViewsIdentifier))
 		{
+		    viewsAdLoading = false;
 		    viewsUnavailable = true;
 		}
 		else if (target.Equals(FlexIdentifier))
 		{
+		    flexAdLoading = false;
 		    flexUnavailable = true;
 		}
 		else if (target.Equals(RewardsIdentifier))
 		{
+		    rewardsAdLoading = false;
 		    rewardsUnavailable = true;
 		}
 

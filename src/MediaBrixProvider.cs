@@ -101,6 +101,7 @@ public class MediaBrixProvider : MediaBrixManager, IAdsProvider
         {
             DebugUtils.LogError("Trying to pause or resume the application but the media brix manager is out of sync. It thinks paused = " + applicationPaused + " but we're trying to go to focused = " + pausedState);
         }
+        applicationPaused = pausedState;
     }
 
 

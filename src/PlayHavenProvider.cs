@@ -137,11 +137,11 @@ public class PlayHavenProvider : IAdsProvider
 
         SilenceResponse();
 
-        isAdReady = result != ResultType.NoContent;
+        bool hadContent = result != ResultType.NoContent;
 
         if (this.AdViewComplete != null)
         {
-            if (isAdReady)
+            if (hadContent)
             {
                 // This is only firing the complete event on dismiss.  The person could have cancelled.
                 this.AdViewComplete(

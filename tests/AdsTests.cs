@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -72,12 +73,13 @@ public class AdsTests
             Assert.IsType<Ads.AdColonyProvider>(provider);
             Assert.Equal(AdRewardManager.REWARD_AMOUNT_LEVELS_VIEWS, granted.Count);
 
-            // A rewards ad pays levels only in threes; its 10 levels pay none.
+            // A rewards ad pays its levels in threes, up to the end of a chapter each.
             granted = null;
             Assert.True(Game.RunUntil(() => AdRewardManager.isAnyAdAvailable(AdTypes.Rewards)));
             Game.Tap(rewardLevels.gameObject);
             Host.Run(0.2f);
-            Assert.Empty(granted);
+            Assert.NotEmpty(granted);
+            Assert.All(granted, level => Assert.True(PlayerDataManager.DataManager.IsLevelOwned(level)));
 
             // A skips ad the player leaves before its reward pays nothing.
             before = PlayerDataManager.DataManager.AvailableSkips;
@@ -125,6 +127,24 @@ public class AdsTests
 
 public class AdServiceTests
 {
+    /// <summary>Asks the ad service for an ad of the group and waits for its result.</summary>
+    private static DaltaRa.Ads.AdResultArgs WatchAd(string group)
+    {
+        DaltaRa.Ads.AdResultArgs result = null;
+        System.EventHandler<DaltaRa.Ads.AdResultArgs> onComplete = (s, e) => result = e;
+        AdServiceBehaviour.AdViewComplete += onComplete;
+        try
+        {
+            AdServiceBehaviour.Instance.RequestWatchAd(group);
+            Assert.True(Game.RunUntil(() => result != null));
+            return result;
+        }
+        finally
+        {
+            AdServiceBehaviour.AdViewComplete -= onComplete;
+        }
+    }
+
     [Fact]
     public void AdServiceLoadsTheShippedSettingsAndShowsThroughTheChosenProvider()
     {
@@ -136,19 +156,33 @@ public class AdServiceTests
         Assert.True(Game.RunUntil(() => AdServiceBehaviour.Instance != null && AdServiceBehaviour.IsReady));
         Assert.NotNull(settings.GetComponent("SELDELORAdColonyPlugin"));
 
-        DaltaRa.Ads.AdResultArgs result = null;
-        System.EventHandler<DaltaRa.Ads.AdResultArgs> onComplete = (s, e) => result = e;
-        AdServiceBehaviour.AdViewComplete += onComplete;
-        try
-        {
-            AdServiceBehaviour.Instance.RequestWatchAd("Rewarded");
-            Assert.True(Game.RunUntil(() => result != null));
-            Assert.Equal(DaltaRa.Ads.ResultType.Completed, result.adResult);
-            Assert.Equal(DaltaRa.Ads.AdTypes.Views, result.adType);
-        }
-        finally
-        {
-            AdServiceBehaviour.AdViewComplete -= onComplete;
-        }
+        DaltaRa.Ads.AdResultArgs result = WatchAd("Rewarded");
+        Assert.Equal(DaltaRa.Ads.ResultType.Completed, result.adResult);
+        Assert.Equal(DaltaRa.Ads.AdTypes.Views, result.adType);
+    }
+
+    // The ad settings cached from an earlier run are read at start.
+    [Fact]
+    public void CachedAdSettingsWithEqualPrioritiesKeepEveryProviderAndAMalformedFileIsSkipped()
+    {
+        Game.Start();
+        string cache = Path.Combine(Application.persistentDataPath, "AdProviderSettings.xml");
+        File.WriteAllText(cache, "not settings");
+        Game.Load("Home", () => new GameObject("DynamicSettings").AddComponent<DynamicSettings>());
+        Assert.Null(DaltaRa.Settings.AdSettings.GetAdGroup("Rewarded"));
+        Assert.Single(Game.Errors);
+
+        Game.Start();
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "AdProviderSettings.xml"),
+            "<Settings><AdGroups><AdGroup name=\"Rewarded\" adTypes=\"Views\" /></AdGroups><AdProviders>" +
+            "<Provider name=\"MediaBrix\" appID=\"app\" serverUrl=\"url\"><Ad adType=\"Rewards\" priority=\"1\"><AdTarget id=\"rewards\" platform=\"Android\" /></Ad></Provider>" +
+            "<Provider name=\"AdColony\"><Ad adType=\"Views\" priority=\"1\"><Zone zoneID=\"vz\" appID=\"app\" platform=\"Android\" /></Ad></Provider>" +
+            "</AdProviders></Settings>");
+        Game.Load("Home", () => new GameObject("DynamicSettings").AddComponent<DynamicSettings>());
+        Assert.True(Game.RunUntil(() => MediaBrixProvider.Instance().Initialized));
+        Host.SendPause(true);
+        Host.SendPause(false);
+        Assert.Empty(Game.Errors);
+        Assert.Equal(DaltaRa.Ads.ResultType.Completed, WatchAd("Rewarded").adResult);
     }
 }

@@ -22,11 +22,13 @@ public static class Game
     {
         Host.Reset();
         typeof(CZPlayerData).GetProperty("DataInterface").SetValue(null, null);
-        // A new run of the game: no GameCircle listener of an earlier run is left.
+        // A new run of the game: no GameCircle listener or ad service state of an earlier run is left.
         var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
         typeof(AGSClient).GetField("ServiceReadyEvent", flags).SetValue(null, null);
         typeof(AGSClient).GetField("ServiceNotReadyEvent", flags).SetValue(null, null);
         typeof(AGSClient).GetField("s_ready", flags).SetValue(null, false);
+        typeof(AdServiceBehaviour).GetField("isReady", flags).SetValue(null, false);
+        typeof(DaltaRa.Ads.AdColonyProvider).GetField("adProvider", flags).SetValue(null, null);
         Host.Echo = Environment.GetEnvironmentVariable("TEST_ECHO") == "1";
         Host.Platform = RuntimePlatform.Android;
         CachedDataManager.TempUnlockAllLevels = false;

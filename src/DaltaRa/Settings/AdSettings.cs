@@ -101,6 +101,7 @@ namespace DaltaRa.Settings
 			{
 				DebugUtils.LogError("Web request error - " + uploadRequest.error);
 			}
+			uploadRequest.Dispose();
 		}
 		
 		public static AdGroup GetAdGroup(string name)
@@ -153,9 +154,9 @@ namespace DaltaRa.Settings
 							ads.TryToInitialize(this);
 						}
 					}
-					catch(Exception)
+					catch(Exception exc)
 					{
-						DebugUtils.LogError("Couldn't write to file.");
+						DebugUtils.LogError(writeToFile ? "Couldn't write to file." : "Couldn't start the ad service - " + exc.ToString());
 					}
 				}   
 			}
@@ -163,7 +164,11 @@ namespace DaltaRa.Settings
 			{
 				DebugUtils.LogError("Error while parsing dynamic game settings - " + exc.ToString());
 				this.adSettingsXML = tmpNode;
-				this.CreateAdGroups();
+				if(tmpNode != null)
+				{
+					this.CreateAdGroups();
+					this.CreateProviders();
+				}
 			}
 		}
 		
