@@ -435,6 +435,10 @@ public class CachedDataManager : BaseDataManager
 	}
     private void SaveLevelUnlockedVersion168(LevelPackData levelPack)
 	{
+		if (levelPack == null)
+		{
+			return;
+		}
 		var platformDataInterface = CZPlayerData.DataInterface as Data.IDataTrackingPlatform;
 		int unlockedLevel;
         try
@@ -491,6 +495,10 @@ public class CachedDataManager : BaseDataManager
 	}
 	private void SaveLevelSkippedVersion168(LevelPackData levelPack, bool ignoreEmpty = false)
 	{
+		if (levelPack == null)
+		{
+			return;
+		}
 		//get skipped from cache
 		IList<int> skipped = null;
         try
@@ -528,6 +536,10 @@ public class CachedDataManager : BaseDataManager
 	}
     private void SaveLevelOwnedVersion168(LevelPackData levelPack)
 	{		
+		if (levelPack == null)
+		{
+			return;
+		}
 		var platformDataInterface = CZPlayerData.DataInterface as Data.IDataTrackingPlatform;
 		int ownedLevel;
         try

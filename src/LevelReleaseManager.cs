@@ -57,7 +57,7 @@ public class LevelReleaseManager
 		try
 		{			
 			tempReleaseData.releaseDate = UInt64.Parse(xmlData.GetValue("@RELEASE_DATE"));
-			tempReleaseData.forceRelease = Boolean.Parse(xmlData.GetValue("@RELEASED"));
+			Boolean.TryParse(xmlData.GetValue("@RELEASED"), out tempReleaseData.forceRelease);
 		}
 		catch (Exception)
 		{

@@ -933,7 +933,7 @@ public class PlayerDataManager
 		
 		// if they try to bump the next chapter, we are done, this means reset it to unavailable
 		// and on call, no more skipping will be available
-		if (nextChapterId >= LevelStore.TotalChapters)
+		if (nextChapterId > LevelStore.TotalChapters)
 		{
 			nextLevelId = NEXT_UNOWNED_LEVEL_UNAVAILABLE;
 			nextChapterId = NEXT_UNOWNED_LEVEL_UNAVAILABLE;
@@ -1033,7 +1033,7 @@ public class PlayerDataManager
 			{
 				// we have to jump sequentially to the first unowned level in the
 				// current level pack
-				owned = DataManager.IsLevelOwned(newChapterId, newLevelId);
+				owned = DataManager.IsLevelOwned(nextLevelToTest);
 				if (owned)
 				{
 					// if we have ownership, awesome, just jump to the next level in the sequence

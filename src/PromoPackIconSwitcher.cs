@@ -22,7 +22,10 @@ public class PromoPackIconSwitcher : MonoBehaviour
             {
                 LevelPackData packData = LevelPackDataManager.GetLevelPackData(deals[0].PackID);
 
-                packIconComponent.AssociatedLevelPackIdCode = packData.IdentifierCode;
+                if (packData != null)
+                {
+                    packIconComponent.AssociatedLevelPackIdCode = packData.IdentifierCode;
+                }
             }
         }
     }

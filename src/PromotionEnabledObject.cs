@@ -25,7 +25,7 @@ public class PromotionEnabledObject : PromotionControlledObject
     protected virtual bool isPromoActive()
     {
         bool isActive = false;
-        if (promoId != PromotionId.NONE && promotionData != null)
+        if (promotionData != null)
         {
             isActive = promotionData.Active;
         }

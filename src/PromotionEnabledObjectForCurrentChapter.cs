@@ -30,7 +30,7 @@ public class PromotionEnabledObjectForCurrentChapter : PromotionEnabledObject
         {
             int currentChapter = PlayerDataManager.CurrentChapter;
             LevelPackData levelPackData = LevelPackDataManager.GetLevelPackDataByChapterPrefix(currentChapter.ToString());
-            isActive = levelPackData.HasFreeActiveDeal;
+            isActive = levelPackData.CurrentDeal != null;
         }
 
         return isActive;

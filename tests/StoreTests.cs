@@ -87,6 +87,13 @@ public class StoreTests
         Billing.Own("levelpack3");
         Assert.True(PlayerDataManager.checkPlayerOwnsPack("REFLECTION"));
         Assert.True(restore.successScrim.activeSelf);
+
+        // Once Classic is restored, ads offer the first level that the next pack holds unowned.
+        PlayerDataManager.DataManager.OwnLevel(11, 1);
+        PlayerDataManager.DataManager.OwnLevel(11, 2);
+        Game.Tap(restore.gameObject);
+        Billing.Own("levelpackclassic");
+        Assert.Equal("11-3", PlayerDataManager.getNextLevelToGainViaAds());
     }
 
     [Fact]

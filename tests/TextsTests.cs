@@ -89,10 +89,14 @@ public class TextsTests
             Assert.Null(LevelPackDataManager.GetLevelPackData("SERENITY").CurrentDeal);
             Assert.False(promotions.HasActivePromotion(LevelPackIdentifier.SERENITY));
 
+            PromotionEnabledObject banner = null;
             for (int visit = 0; visit < 2; visit++)
             {
                 Game.Load("LevelPackUI", () =>
                 {
+                    // Left at the default id, it follows the first active promotion.
+                    banner = new GameObject("PromoBanner").AddComponent<PromotionEnabledObject>();
+                    banner.enabledChunk = new GameObject("OnSale");
                     var go = new GameObject("PromoUI");
                     go.SetActive(false);
                     var ui = go.AddComponent<PromoUIManager>();
@@ -102,6 +106,7 @@ public class TextsTests
                 });
                 Host.Step();
                 Assert.Equal(visit == 0, GameObject.Find("SAMSUNG_PROMO(Clone)") != null);
+                Assert.True(banner.enabledChunk.activeSelf);
             }
         }
     }

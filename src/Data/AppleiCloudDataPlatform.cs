@@ -57,7 +57,7 @@ namespace Data
             {
                 byte[] array = new byte[(bitArray.Length - 1) / 8 + 1];
                 bitArray.CopyTo(array, 0);
-                string str = Encoding.ASCII.GetString(array);
+                string str = Encoding.GetEncoding("iso-8859-1").GetString(array);
 
                 this.SetString(key, str);
             }
@@ -71,7 +71,7 @@ namespace Data
 
             if (!string.IsNullOrEmpty(str))
             {
-                byte[] result = System.Text.Encoding.ASCII.GetBytes(str);
+                byte[] result = System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(str);
                 retVal = new BitArray(result);
             }
 

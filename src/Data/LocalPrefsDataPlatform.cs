@@ -51,7 +51,7 @@ namespace Data
 			{
 				byte[] bytes = new byte[((bitArray.Length - 1) / 8) + 1];
 				bitArray.CopyTo(bytes, 0);
-				string sContent = Encoding.ASCII.GetString(bytes);							
+				string sContent = Encoding.GetEncoding("iso-8859-1").GetString(bytes);							
 				SetString(key, sContent);			
 			}
 		}
@@ -63,7 +63,7 @@ namespace Data
 			sContent = GetString(key);			
 			if(!String.IsNullOrEmpty(sContent))
 			{
-				byte[] bytes = ASCIIEncoding.ASCII.GetBytes(sContent);
+				byte[] bytes = Encoding.GetEncoding("iso-8859-1").GetBytes(sContent);
 				bitArrayResult = new BitArray(bytes);							
 			}			
 			

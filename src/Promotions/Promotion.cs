@@ -186,7 +186,7 @@ namespace Promotions
                 }
 
                 fieldValue = data.GetValue("@START_TIME");
-                if (!DateTime.TryParse(fieldValue, out parsedTime))
+                if (!DateTime.TryParse(fieldValue, null, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out parsedTime))
                 {
                     promoStart = DateTime.UtcNow;
                 }
@@ -196,7 +196,7 @@ namespace Promotions
                 }
 
                 fieldValue = data.GetValue("@END_TIME");
-                if (!DateTime.TryParse(fieldValue, out parsedTime))
+                if (!DateTime.TryParse(fieldValue, null, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out parsedTime))
                 {
                     promoEnd = DateTime.UtcNow;
                 }
@@ -294,6 +294,7 @@ namespace Promotions
             promoStart = DateTime.MinValue;
             promoEnd = DateTime.MinValue;
             levelSelectColors = new Color[5];
+            promotionUrls = new SortedDictionary<PromotionUI, string>();
         }
 
         public List<PackDealInfo> getAffectedPacks()
