@@ -52,6 +52,7 @@ public class CZBecomeSupporterPurchaseButton : CZButton {
     if (!iswaiting || !PlayerDataManager.IsPaidSupporter()) {
       return;
     }
+    iswaiting = false;
     if (purchaseSuccessAction != null) {
       purchaseSuccessAction.Invoke();
     }
@@ -63,7 +64,8 @@ public class CZBecomeSupporterPurchaseButton : CZButton {
     }
     Debug.Log ("Purchase is complete for " + id + " with success " + success);
     PurchasingScrim.SetActive(false);
-    iswaiting = true;
+    // A success waits on for the result dialog's close, which hands on the success action.
+    iswaiting = success;
     
     if (success) {
       Debug.Log("Purchase success - hurray");

@@ -31,7 +31,7 @@ public class CZContinuePlayingButton : CZButton {
       int numLevelsSinceAd = PlayerDataManager.getLevelsCompletedSinceLastRewardsAd();
       float pct = 0;
       if (NumLevelsSinceAdForMax > NumLevelsSinceAdForMin && numLevelsSinceAd > NumLevelsSinceAdForMin) {
-        pct = (float)(numLevelsSinceAd - NumLevelsSinceAdForMin) / (float)(NumLevelsSinceAdForMax - NumLevelsSinceAdForMin);
+        pct = Mathf.Min(1f, (float)(numLevelsSinceAd - NumLevelsSinceAdForMin) / (float)(NumLevelsSinceAdForMax - NumLevelsSinceAdForMin));
       }
       total += (int)Mathf.RoundToInt(pct * (float)(MaxSecondsDelay - MinSecondsDelay));
       return total;

@@ -917,12 +917,12 @@ public class CZSequenceStateMachine
         LevelRewardAdView levelRewardAdView = e as LevelRewardAdView;
         if (e.result)
         {
-            //retrieve level rewarded
-            String lvlReceived = levelRewardAdView.levelsRewarded[0];
-            args.Add(StepArgs.ViewsAdLevelsReceived, lvlReceived);
-
             if (levelRewardAdView != null)
             {
+                //retrieve level rewarded
+                String lvlReceived = levelRewardAdView.levelsRewarded[0];
+                args.Add(StepArgs.ViewsAdLevelsReceived, lvlReceived);
+
                 FreeLevelFromAdDialog popUp = new FreeLevelFromAdDialog(e.adType, levelRewardAdView.levelsRewarded);
                 popUp.ShowDialog();
             }
@@ -959,7 +959,7 @@ public class CZSequenceStateMachine
                 
                 GameObject promoDialog = UnityEngine.Object.Instantiate(Resources.Load(prefabName)) as GameObject;
                 if (promoDialog != null)
-                    longestDelay = promoDialog.GetLongestAnimTimeInChildren();
+                    longestDelay = Mathf.Max(longestDelay, promoDialog.GetLongestAnimTimeInChildren());
             }
 
         }

@@ -4,8 +4,9 @@
  * bytes and posts them with onFBPostComplete as the callback, or posts a status update with the
  * image, logging in first if needed so the login handler makes the post. Each completion handler
  * swaps the sprite to its _Clicked variant, shows the Done button, logs the share with platform,
- * source and scene name, and fires achievements. Awake hides the Done button and subscribes the
- * handlers, and OnDisable removes them.
+ * source and scene name, and fires achievements. Awake hides the Done button, OnEnable subscribes
+ * the handlers, and OnDisable removes them. Only the button that started a Twitter share posts
+ * after the login and handles the finished request.
  */
 using System;
 using UnityEngine;
@@ -29,16 +30,26 @@ public class CZSharePhotoButton : CZButton
 	/// </summary>
 	private string photoFilePath;
 	private string sourceOfPhotoAction;
+	private bool sharingToTwitter;
+
+	/// <summary>
+	/// The Done button that the first share button's Awake hid; an inactive object can't be found
+	/// by name.
+	/// </summary>
+	private static GameObject hiddenDoneButton;
 
 	public event Action<string, object> onFBPostComplete;
 
 	private void Awake()
 	{
+		deactivateDoneButton();
+	}
+
+	private void OnEnable()
+	{
 		onFBPostComplete += HandleFBPostComplete;
 		TwitterManager.loginSucceededEvent += HandleTwitterManagerloginSucceededEvent;
 		TwitterManager.requestDidFinishEvent += HandleTwitterManagerRequestDidFinishEvent;
-
-		deactivateDoneButton();
 	}
 
 	private void OnDisable()
@@ -69,6 +80,7 @@ public class CZSharePhotoButton : CZButton
 
 	private void SharePhotoToTwitter()
 	{
+		sharingToTwitter = true;
 		if (TwitterCombo.isLoggedIn())
 		{
 			TwitterCombo.postStatusUpdate(photoMessage, photoFilePath);
@@ -90,6 +102,10 @@ public class CZSharePhotoButton : CZButton
 
 	private void HandleFBPostComplete(string exception, object additionalInfo)
 	{
+		if (exception != null)
+		{
+			return;
+		}
 		changeIconToCompleted();
 		activateDoneButton();
 
@@ -100,6 +116,10 @@ public class CZSharePhotoButton : CZButton
 
 	private void HandleTwitterManagerloginSucceededEvent(string obj)
 	{
+		if (!sharingToTwitter)
+		{
+			return;
+		}
 		if (TwitterCombo.isLoggedIn())
 		{
 			TwitterCombo.postStatusUpdate(photoMessage, photoFilePath);
@@ -111,10 +131,15 @@ public class CZSharePhotoButton : CZButton
 	}
 
 	/// <summary>
-	/// Runs whenever a TwitterManager request finishes and marks the share as done.
+	/// Runs when a TwitterManager request finishes and marks this button's share as done.
 	/// </summary>
 	private void HandleTwitterManagerRequestDidFinishEvent(object obj)
 	{
+		if (!sharingToTwitter)
+		{
+			return;
+		}
+		sharingToTwitter = false;
 		changeIconToCompleted();
 		activateDoneButton();
 
@@ -130,14 +155,17 @@ public class CZSharePhotoButton : CZButton
 		string spriteName = sprite.CurrentSprite.name;
 		// For example, a sprite named Share becomes Share_Clicked, so the collection needs a
 		// sprite with that suffixed name.
-		spriteName += "_Clicked";
+		if (!spriteName.EndsWith("_Clicked"))
+		{
+			spriteName += "_Clicked";
+		}
 		sprite.SetSprite(spriteName);
 	}
 
 	private void activateDoneButton()
 	{
 		// If no object with this name is found, nothing happens.
-		GameObject doneButton = GameObject.Find(DONE_BUTTON_OBJECT);
+		GameObject doneButton = hiddenDoneButton ? hiddenDoneButton : GameObject.Find(DONE_BUTTON_OBJECT);
 		if (doneButton)
 		{
 			doneButton.SetActive(true);
@@ -149,6 +177,7 @@ public class CZSharePhotoButton : CZButton
 		GameObject doneButton = GameObject.Find(DONE_BUTTON_OBJECT);
 		if (doneButton)
 		{
+			hiddenDoneButton = doneButton;
 			doneButton.SetActive(false);
 		}
 	}

@@ -44,7 +44,7 @@ public class CaptureLevelScreenDialog : BaseDialogController
 				screenCapButtons[i].ButtonDownEvent += this.HandleScreenCapButtonPressedEvent;
 			}
 
-			coroutineRunner = Camera.main.gameObject.AddComponent<MonoBehaviour>();
+			coroutineRunner = Camera.main.gameObject.AddComponent<CoroutineRunner>();
 			coroutineRunner.StartCoroutine(delayedhide(3.0f));
 		}
 	}

@@ -97,7 +97,7 @@ public class DebugButton : Button
         {
             if (expectedType == typeof(int) || expectedType == typeof(uint))
             {
-                toConvert = 0;
+                toConvert = expectedType == typeof(uint) ? (object)0u : 0;
                 returnVal = true;
             }
             else if (expectedType == typeof(bool))

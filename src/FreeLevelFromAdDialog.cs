@@ -118,7 +118,9 @@ public class FreeLevelFromAdDialog : BaseDialogController {
 		bool shouldShow = false;
 		
 		if(dynamicGameObjectName == DYNAMIC_ENABLED_OBJS[0]) {
-			shouldShow = true;
+			shouldShow = !IsMultiChapterReward();
+		} else if(dynamicGameObjectName == DYNAMIC_ENABLED_OBJS[1]) {
+			shouldShow = IsMultiChapterReward();
 		}
 		
 		return shouldShow;

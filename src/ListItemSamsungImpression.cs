@@ -13,6 +13,14 @@ public class ListItemSamsungImpression : MonoBehaviour {
 		}
 	}
 	
+	void OnDestroy()
+	{
+		if (listSnapper != null)
+		{
+			listSnapper.OnItemEntered -= HandleListSnapperOnItemEntered;
+		}
+	}
+	
 	void HandleListSnapperOnItemEntered (object item, System.EventArgs e)
 	{
 		GameObject entered = item as GameObject;

@@ -91,8 +91,9 @@ public class ListShortcutHandler : MonoBehaviour
 	{
 		int lastIndex = this.currentIndex;
 
-		// Redo the shortcuts
+		// Redo the shortcuts; the old index may lie beyond fewer of them
 		this.Start();
+		this.currentIndex = 0;
 		this.SetIndex( lastIndex );
 	}
 	

@@ -193,7 +193,7 @@ public class ListSnapper : MonoBehaviour
 		else  //vertical list
 		{
 			//set the start and end positions of the chunk
-			startPos = initiator.transform.position;
+			startPos = chunkParent.transform.position;
 			endPos = startPos;
 			endPos.y = transform.localPosition.y - initiator.transform.localPosition.y;
 		}

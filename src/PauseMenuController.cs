@@ -180,6 +180,7 @@ public class PauseMenuController : MonoBehaviour
 				if (state.time >= state.length)
 				{
 					nonFixedUpdateAnimStates.Remove(state);
+					i--;
 				}
 			}
 		}

@@ -291,9 +291,14 @@ public class ScrollableList : MonoBehaviour
 			    startMousePos = Vector3.zero;
 			    prevDx = 0;
 			
+			    isHandlingMouseUp = false;
+			
 			    if( this.IsSnappableList ) // if we are picking items from the list then snap back in if not we are idle
 			    {
 			    	this.SelectObject( this.currentSnappedItem.gameObject );
+
+			    	// kill momentum
+			    	this.stopMomentum();
 			    }
 			    else
 			    {
@@ -301,9 +306,6 @@ public class ScrollableList : MonoBehaviour
 				
 			    	this.timeMomentumMovementStarted = Time.time;
 			    }
-
-			    // kill momentum
-			    this.stopMomentum();
             }
         }
     }

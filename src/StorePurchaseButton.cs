@@ -28,10 +28,21 @@ public class StorePurchaseButton : Button
     public int numToBuy = 1;
 
     /// <summary>
+    /// The handlers this button added to the store's events, removed once a result comes.
+    /// </summary>
+    private System.Action<GooglePurchase> purchaseSucceeded;
+    private System.Action<string> purchaseFailed;
+    private System.Action<System.Collections.Generic.List<GooglePurchase>, System.Collections.Generic.List<GoogleSkuInfo>> inventoryReceived;
+
+    /// <summary>
     /// awake method, grab the store from the game engine instance
     /// </summary>
     private void Awake() {
         store = ColorZenGameEngine.Instance.Store;
+    }
+
+    private void OnDestroy() {
+        DeregisterPurchaseEvents();
     }
 
     /// <summary>
@@ -46,7 +57,7 @@ public class StorePurchaseButton : Button
         {
 
             GoogleIABManager.queryInventoryFailedEvent += HandleStoreKitManagerpurchaseFailed;
-            GoogleIABManager.queryInventorySucceededEvent += (arg1, arg2) => {
+            GoogleIABManager.queryInventorySucceededEvent += inventoryReceived = (arg1, arg2) => {
                 if(arg1.Count > 0)
                     foreach(GooglePurchase purchase in arg1)
                     {
@@ -84,11 +95,12 @@ public class StorePurchaseButton : Button
     /// </summary>
     private void RegisterPurchaseEvents() 
     {
-        GoogleIABManager.purchaseSucceededEvent += (GooglePurchase obj) => { StoreKitTransaction transaction = new StoreKitTransaction();
+        DeregisterPurchaseEvents();
+        GoogleIABManager.purchaseSucceededEvent += purchaseSucceeded = (GooglePurchase obj) => { StoreKitTransaction transaction = new StoreKitTransaction();
         transaction.productIdentifier = obj.productId;
             HandleStoreKitManagerpurchaseSuccessful(transaction);
         };
-        GoogleIABManager.purchaseFailedEvent += (string obj) => { HandleStoreKitManagerpurchaseFailed(obj);
+        GoogleIABManager.purchaseFailedEvent += purchaseFailed = (string obj) => { HandleStoreKitManagerpurchaseFailed(obj);
         };
     }
 
@@ -97,8 +109,10 @@ public class StorePurchaseButton : Button
     /// </summary>
     private void DeregisterPurchaseEvents() 
     {
-
-      
+        GoogleIABManager.purchaseSucceededEvent -= purchaseSucceeded;
+        GoogleIABManager.purchaseFailedEvent -= purchaseFailed;
+        GoogleIABManager.queryInventoryFailedEvent -= HandleStoreKitManagerpurchaseFailed;
+        GoogleIABManager.queryInventorySucceededEvent -= inventoryReceived;
     }
 
     /// <summary>

@@ -72,6 +72,7 @@ public class AdsTests
             Host.Run(0.2f);
             Assert.IsType<Ads.AdColonyProvider>(provider);
             Assert.Equal(AdRewardManager.REWARD_AMOUNT_LEVELS_VIEWS, granted.Count);
+            Assert.Null(GameObject.Find("*EarnedFreeLevelsInMultipleChapter"));
 
             // A rewards ad pays its levels in threes, up to the end of a chapter each.
             granted = null;
@@ -80,6 +81,8 @@ public class AdsTests
             Host.Run(0.2f);
             Assert.NotEmpty(granted);
             Assert.All(granted, level => Assert.True(PlayerDataManager.DataManager.IsLevelOwned(level)));
+            // Its levels span two chapters, which its dialog's multi-chapter panel tells.
+            Assert.NotNull(GameObject.Find("*EarnedFreeLevelsInMultipleChapter"));
 
             // A skips ad the player leaves before its reward pays nothing.
             before = PlayerDataManager.DataManager.AvailableSkips;

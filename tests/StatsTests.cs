@@ -38,7 +38,7 @@ public class StatsTests
         Game.CacheSettings("<settings><Services><Service type=\"AmazonAchievements\" Platforms=\"Android\" /></Services></settings>");
         ColorZenGameEngine engine = ColorZenGameEngine.Instance;
         Host.Step();
-        Game.LoadLevel("2-7");
+        Game.LoadLevel("2-7", 1, () => new GameObject("DoneButton"));
         new CaptureLevelScreenDialog().ShowDialog();
         Host.Step();
         Game.Tap("CameraButton");
@@ -47,9 +47,15 @@ public class StatsTests
         Assert.True(File.Exists(photo));
 
         TwitterCombo.Posts.Clear();
-        Game.Tap("ShareToTwitter");
+        GameObject twitter = GameObject.Find("ShareToTwitter");
+        twitter.SetActive(false);
+        twitter.SetActive(true);
+        Game.Tap(twitter);
         Host.Run(0.2f);
-        Assert.Contains("I found my zen!|" + Application.persistentDataPath + "/ColorZen-ScreenCapture.png", TwitterCombo.Posts);
+        // Only the Twitter button posts after the login, and its share shows the hidden Done button.
+        Assert.Equal(new[] { "I found my zen!|" + Application.persistentDataPath + "/ColorZen-ScreenCapture.png" }, TwitterCombo.Posts);
+        Assert.Equal("ShareTwitter_Clicked", twitter.GetComponent<tk2dSprite>().CurrentSprite.name);
+        Assert.NotNull(GameObject.Find("DoneButton"));
         Assert.Equal(100f, AGSAchievementsClient.Progress["photographer"]);
         Assert.Equal(100f, AGSAchievementsClient.Progress["tweeted"]);
     }

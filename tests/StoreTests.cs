@@ -101,8 +101,13 @@ public class StoreTests
     {
         Game.Start();
         CZBecomeSupporterPurchaseButton supporter = null;
+        CZRestorePurchaseButton restore = null;
         Game.Load("SocialScene", () =>
         {
+            restore = Game.Make<CZRestorePurchaseButton>("Restore", new Vector3(3, 0, 0));
+            restore.RestoreScrim = new GameObject("Restoring");
+            restore.ResultScrim = new GameObject("RestoreResult").AddComponent<CZIAPResultScrim>();
+            restore.ResultScrim.MessageField = new GameObject("RestoreMessage").AddComponent<LocalizableText>();
             var go = new GameObject("Supporter");
             go.SetActive(false);
             go.AddComponent<BoxCollider>();
@@ -125,6 +130,13 @@ public class StoreTests
         Assert.True(supporter.ResultDialog.gameObject.activeSelf);
         Assert.Equal("IAPResultDialogFailed", supporter.ResultDialog.MessageField.stringId);
         Assert.False(PlayerDataManager.IsPaidSupporter());
+
+        // A later restore is not this button's result.
+        supporter.ResultDialog.gameObject.SetActive(false);
+        Game.Tap(restore.gameObject);
+        Billing.Own("levelpack3");
+        Assert.False(supporter.ResultDialog.gameObject.activeSelf);
+        Assert.Equal("upgradepopup.ok", supporter.Label.stringId);
 
         supporter.gameObject.SetActive(true);
         Game.Tap(supporter.gameObject);
