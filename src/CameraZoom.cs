@@ -125,7 +125,7 @@ public class CameraZoom : MonoBehaviour
 			}
 			
 			bool containsHole = false;
-			if(shape.gameObject.transform.GetChild(0) != null && shape.gameObject.transform.GetChild(0).transform.childCount > 0)
+			if(shape.gameObject.transform.childCount > 0 && shape.gameObject.transform.GetChild(0).transform.childCount > 0)
 			{
 				containsHole = true;
 			}

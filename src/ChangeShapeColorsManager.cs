@@ -47,8 +47,8 @@ public class ChangeShapeColorsManager : MonoBehaviour
         updateWinColor(fromColorIndex, toColorIndex);
 
         Color initialBackgroundColor = Camera.mainCamera.backgroundColor;
-        Color fromColor = this.colorPalette[fromColorIndex];
-        Color toColor = this.colorPalette[toColorIndex];
+        Color fromColor = fromColorIndex == REF_debugColorIndex ? Color.magenta : this.colorPalette[fromColorIndex];
+        Color toColor = toColorIndex == REF_debugColorIndex ? Color.magenta : this.colorPalette[toColorIndex];
         if(Camera.mainCamera.backgroundColor == fromColor)
         {
             Camera.mainCamera.backgroundColor = toColor;
@@ -64,7 +64,7 @@ public class ChangeShapeColorsManager : MonoBehaviour
         {
             Debug.Log("Updating win color index : " + fromColorIndex + "  to  " + toColorIndex);
             associatedShapeManager.winColorIndex = toColorIndex;
-            Color toColor = this.colorPalette[toColorIndex];
+            Color toColor = toColorIndex == REF_debugColorIndex ? Color.magenta : this.colorPalette[toColorIndex];
             associatedShapeManager.SyncWinColor(toColor);
             gameObject.GetComponent<PaletteManager>().ButtonPaletteSync();
             

@@ -44,6 +44,7 @@ public class SpringInputDragController : MonoBehaviour
 			draggableItem.RigidBody.useGravity = true;
 			if (!springJoint)
 			{
+				if (dragger) Destroy(dragger);
 				dragger = new GameObject("Rigidbody dragger");
 				springJoint = dragger.AddComponent<SpringJoint>();
 				dragger.rigidbody.isKinematic = true;
@@ -85,13 +86,13 @@ public class SpringInputDragController : MonoBehaviour
         float oldAngularDrag = springJoint.connectedBody.angularDrag;            
         springJoint.connectedBody.drag = float.IsInfinity(drag) ? oldDrag : drag;
         springJoint.connectedBody.angularDrag = float.IsInfinity(angularDrag) ? oldAngularDrag : angularDrag;
-        while (UnityEngine.Input.GetMouseButton(0))
+        while (UnityEngine.Input.GetMouseButton(0) && springJoint)
         {            
             var ray = mainCamera.ScreenPointToRay(UnityEngine.Input.mousePosition);	
             springJoint.transform.position = ray.GetPoint(distance);                
         	yield return null;
         }  
-        if (springJoint.connectedBody)
+        if (springJoint && springJoint.connectedBody)
         {
             springJoint.connectedBody.drag = oldDrag;
             springJoint.connectedBody.angularDrag = oldAngularDrag;
