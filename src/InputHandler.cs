@@ -204,7 +204,7 @@ public class InputHandler : MonoBehaviour
 			currentShape.UpdateShapeVelocity(Vector2.zero, false);
 			
 			// Store time info for shield activation
-			if(!shieldTapTimerStarted) {
+			if(!shieldTapTimerStarted || shieldCurrentShape != topShape) {
 				shieldTapTimerStarted = true;
 				shieldDoubleTapTimer = 0;
 			    shieldCurrentShape = topShape;

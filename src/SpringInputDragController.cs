@@ -76,14 +76,20 @@ public class SpringInputDragController : MonoBehaviour
         if (springJoint.connectedBody)
         {
             StopCoroutine("DragObject");
+            springJoint.connectedBody.drag = oldDrag;
+            springJoint.connectedBody.angularDrag = oldAngularDrag;
             springJoint.connectedBody = null;
         }
 	}
 	
+	// The body's own drag values, given back when the drag ends.
+	private float oldDrag;
+	private float oldAngularDrag;
+
 	protected virtual IEnumerator DragObject(float distance)
 	{
-        float oldDrag = springJoint.connectedBody.drag;
-        float oldAngularDrag = springJoint.connectedBody.angularDrag;            
+        oldDrag = springJoint.connectedBody.drag;
+        oldAngularDrag = springJoint.connectedBody.angularDrag;            
         springJoint.connectedBody.drag = float.IsInfinity(drag) ? oldDrag : drag;
         springJoint.connectedBody.angularDrag = float.IsInfinity(angularDrag) ? oldAngularDrag : angularDrag;
         while (UnityEngine.Input.GetMouseButton(0) && springJoint)

@@ -65,7 +65,10 @@ public class PlayTests
             mover = Game.MakeShape("Mover", new Vector3(-4, 0, 0), 0);
             shielded = Game.MakeShape("Shielded", new Vector3(0, 0, 0), 1);
         });
+        // A tap on another shape within the double-tap time shields neither.
+        Game.Tap(mover.gameObject);
         Game.Tap(shielded.gameObject);
+        Assert.False(mover.isShieldActive());
         Game.Tap(shielded.gameObject);
         Assert.True(shielded.isShieldActive());
         Host.Run(1f);
