@@ -173,9 +173,12 @@ public class DynamicSettings : MonoBehaviour
 		{
 			DebugUtils.LogError("Error while parsing dynamic game settings - " + exc.ToString());
 			this.gameSettingXml = tmpNode;
-			this.GrabDynamicSettingsUrl();
-			this.LoadVersionInfo();
-			this.LoadExtensions(!writeToFile);
+			if(tmpNode != null)
+			{
+				this.GrabDynamicSettingsUrl();
+				this.LoadVersionInfo();
+				this.LoadExtensions(!writeToFile);
+			}
 		}
 	}
 	

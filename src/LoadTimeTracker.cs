@@ -16,17 +16,17 @@ public class LoadTimeTracker
 {
 	private const int INITIAL_CAPACITY = 20;
 	private const string LOAD_TIME_SUFFIX = "LOAD_TIME";
-	private Queue<float> timestamps;
+	private Stack<float> timestamps;
 
 	public LoadTimeTracker()
 	{
-		timestamps = new Queue<float>(INITIAL_CAPACITY);
-		timestamps.Enqueue(0);
+		timestamps = new Stack<float>(INITIAL_CAPACITY);
+		timestamps.Push(0);
 	}
 
 	public void PushNewTimeStamp()
 	{
-		timestamps.Enqueue(GetCurrentTime());
+		timestamps.Push(GetCurrentTime());
 	}
 
 	public void PopTimeStamp()
@@ -34,7 +34,7 @@ public class LoadTimeTracker
 		// Sanity condition.
 		if (timestamps.Count > 1)
 		{
-			timestamps.Dequeue();
+			timestamps.Pop();
 		}
 	}
 
