@@ -47,8 +47,8 @@ public class ChangeShapeColorsManager : MonoBehaviour
         updateWinColor(fromColorIndex, toColorIndex);
 
         Color initialBackgroundColor = Camera.mainCamera.backgroundColor;
-        Color fromColor = fromColorIndex == REF_debugColorIndex ? Color.magenta : this.colorPalette[fromColorIndex];
-        Color toColor = toColorIndex == REF_debugColorIndex ? Color.magenta : this.colorPalette[toColorIndex];
+        Color fromColor = getPaletteColorByIndex(fromColorIndex);
+        Color toColor = getPaletteColorByIndex(toColorIndex);
         if(Camera.mainCamera.backgroundColor == fromColor)
         {
             Camera.mainCamera.backgroundColor = toColor;
@@ -64,7 +64,7 @@ public class ChangeShapeColorsManager : MonoBehaviour
         {
             Debug.Log("Updating win color index : " + fromColorIndex + "  to  " + toColorIndex);
             associatedShapeManager.winColorIndex = toColorIndex;
-            Color toColor = toColorIndex == REF_debugColorIndex ? Color.magenta : this.colorPalette[toColorIndex];
+            Color toColor = getPaletteColorByIndex(toColorIndex);
             associatedShapeManager.SyncWinColor(toColor);
             gameObject.GetComponent<PaletteManager>().ButtonPaletteSync();
             
@@ -194,6 +194,11 @@ public class ChangeShapeColorsManager : MonoBehaviour
 
     private Color getPaletteColorByIndex(int index)
     {
+        // The debug index stands for magenta, the colour its material is given.
+        if (index == REF_debugColorIndex)
+        {
+            return Color.magenta;
+        }
         if (index < 0 || index >= colorPalette.Length)
         {
             debugColorSwapError("getPaletteColorByIndex : Invalid index : " + index);
