@@ -380,10 +380,12 @@ public abstract class ColorZenGameEngine : MonoBehaviour
         if (systemLang == SystemLanguage.Unknown)
         {
             // Ok, Unity doesn't support this language type, we'll see if we can infer it from Locale 
-            AndroidJavaClass javaClass = new AndroidJavaClass("java/util/Locale");
-            AndroidJavaObject localeObject = javaClass.CallStatic<AndroidJavaObject>("getDefault");
-            string langCode = localeObject.Call<string>("getLanguage");
-            systemLang = ConvertLangCodeToSystemLang(langCode);
+            using (AndroidJavaClass javaClass = new AndroidJavaClass("java/util/Locale"))
+            using (AndroidJavaObject localeObject = javaClass.CallStatic<AndroidJavaObject>("getDefault"))
+            {
+                string langCode = localeObject.Call<string>("getLanguage");
+                systemLang = ConvertLangCodeToSystemLang(langCode);
+            }
         }
         
         return systemLang;

@@ -171,9 +171,9 @@ public class ColorZenMobileGameEngine : ColorZenGameEngine
 	{
 		if( Application.internetReachability == NetworkReachability.NotReachable )
 		{
+			WasConnectedToInternetLastCheck = false;
 			if (NetworkReachableResult != null)
 			{
-				WasConnectedToInternetLastCheck = false;
 				NetworkReachableResult( false );
 			}
 
@@ -186,17 +186,18 @@ public class ColorZenMobileGameEngine : ColorZenGameEngine
 		while( currentTime < this.networkTimeout && !request.isDone )
 		{
 			currentTime += Time.deltaTime;
-			yield return request;
+			yield return null;
 		}
 		
 		if( request.isDone && request.error == null )
 		{
 			result = true;
 		}
+		request.Dispose();
 		
+		WasConnectedToInternetLastCheck = result;
 		if ( NetworkReachableResult != null )
 		{
-			WasConnectedToInternetLastCheck = result;
 			NetworkReachableResult( result );
 		}
 	}

@@ -11,6 +11,11 @@ public class DisableIfNoConnectivity : MonoBehaviour
 		engine.StartCoroutine(engine.CheckInternetConnectivity());
 	}
 
+	void OnDestroy ()
+	{
+		if (engine != null) engine.NetworkReachableResult -= HandleNetworkReachableResult;
+	}
+
 	private void HandleNetworkReachableResult (bool isReachable)
 	{
 		engine.NetworkReachableResult -= HandleNetworkReachableResult;

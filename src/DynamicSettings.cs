@@ -26,7 +26,7 @@ public class DynamicSettings : MonoBehaviour
 	}
 	
 	private static DynamicSettings instance = null;
-	public DynamicSettings Instance
+	public static DynamicSettings Instance
 	{
 		get 
 		{

@@ -1,14 +1,14 @@
 /*
  * The language a LANG id of the strings table names: a SystemLanguage name in any case
- * ("english", "faroese"), as LocalizationNode matches them, or a two-letter code as in the sample
- * table ("en", "jp"). Any other id is Unknown.
+ * ("english", "faroese") or a two-letter code as in the sample table ("en", "jp"). Any other id
+ * is Unknown.
  */
 using System;
 using UnityEngine;
 
 public partial class LocalizationManager {
 
-	private static SystemLanguage StringToLanguageCode(string id) {
+	internal static SystemLanguage StringToLanguageCode(string id) {
 		SystemLanguage language;
 		if (Enum.TryParse(id, true, out language)) {
 			return language;

@@ -286,22 +286,21 @@ public class LocalizationNode {
 	private int fontSize;
 
 	public LocalizationNode(SystemLanguage lang, XMLNode data) {
-		string langCode = lang.ToString().ToLower();
 		XMLNodeList localizedNodes = data.GetNodeList("LANG");
-		string defLang = string.Empty;
+		SystemLanguage defLang = SystemLanguage.Unknown;
 		XMLNode tmpNode = null;
 		string defTxt = string.Empty;
 		int defaultFontSize = -1;
 
 		for (int i = 0; i < localizedNodes.Count; i++) {
 			tmpNode = localizedNodes[i] as XMLNode;
-			defLang = tmpNode.GetValue("@ID");
+			defLang = LocalizationManager.StringToLanguageCode(tmpNode.GetValue("@ID"));
 
-			if (defLang == langCode) {
+			if (defLang == lang) {
 				localizedTxt = tmpNode["_text"] as string; // retrieve localized text value for this node
 				fontSize = TryParseFontSize(tmpNode);
 			}
-			else if (defLang == SystemLanguage.English.ToString().ToLower()) {
+			else if (defLang == SystemLanguage.English) {
 				defTxt = tmpNode["_text"] as string;
 				defaultFontSize = TryParseFontSize(tmpNode);
 			}

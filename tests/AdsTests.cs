@@ -175,6 +175,12 @@ public class AdServiceTests
         Assert.Null(DaltaRa.Settings.AdSettings.GetAdGroup("Rewarded"));
         Assert.Single(Game.Errors);
 
+        // Malformed first game settings log their parse error alone.
+        Game.Start();
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "DynamicSettings.xml"), "<Settings><ForceUpdate");
+        Game.Load("Home", () => new GameObject("DynamicSettings").AddComponent<DynamicSettings>());
+        Assert.StartsWith("Error while parsing dynamic game settings", Assert.Single(Game.Errors));
+
         Game.Start();
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "AdProviderSettings.xml"),
             "<Settings><AdGroups><AdGroup name=\"Rewarded\" adTypes=\"Views\" /></AdGroups><AdProviders>" +

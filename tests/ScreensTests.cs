@@ -20,11 +20,14 @@ public class ScreensTests
     public void SplashLoadsHomeAfterItsDelay()
     {
         Game.Start();
+        GA.SentEvents.Clear();
         Game.Load("LAGLogo", () => new GameObject("Logo").AddComponent<LAGLogoLoaderComponent>());
         Host.Run(1.3f);
         Assert.Equal("LAGLogo", Application.loadedLevelName);
         Host.Run(0.4f);
         Assert.Equal("Home", Application.loadedLevelName);
+        // The load time counts from the load's own stamp, and the stand-in loads at once.
+        Assert.Contains("Design:" + Stats.LOAD_TIME + "Home:0", GA.SentEvents);
     }
 
     [Fact]

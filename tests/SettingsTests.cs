@@ -90,5 +90,22 @@ public class SettingsTests
             Assert.True(reachable.Value);
             Assert.True(engine.WasConnectedToInternetLastCheck);
         }
+
+        // A server that takes the request and never answers: the check gives up after its timeout.
+        var stalled = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        stalled.Start();
+        try
+        {
+            Host.WwwRedirect = "http://127.0.0.1:" + ((System.Net.IPEndPoint)stalled.LocalEndpoint).Port;
+            reachable = null;
+            engine.StartCoroutine(engine.CheckInternetConnectivity());
+            Assert.True(Game.RunUntil(() => reachable != null, 5f));
+            Assert.False(reachable.Value);
+            Assert.False(engine.WasConnectedToInternetLastCheck);
+        }
+        finally
+        {
+            stalled.Stop();
+        }
     }
 }

@@ -47,6 +47,28 @@ public class TextsTests
             Host.Language = SystemLanguage.English;
             Environment.SetEnvironmentVariable("UNITY_LOCALE", null);
         }
+
+        // A strings table that names its languages by two-letter codes, as the sample table does.
+        var strings = (TextAsset)Resources.Load("strings");
+        var textField = typeof(TextAsset).GetField("m_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        string fullNames = strings.text;
+        textField.SetValue(strings, fullNames.Replace("LANG ID=\"english\"", "LANG ID=\"en\"").Replace("LANG ID=\"german\"", "LANG ID=\"de\""));
+        Game.Restart();
+        Host.Language = SystemLanguage.German;
+        try
+        {
+            LocalizableText ok = null;
+            Game.Load("Home", () => { text = Text("upgradepopup.cancel"); ok = Text("upgradepopup.ok"); });
+            Host.Step();
+            Assert.Equal("Abbrechen", text.DisplayedFont.text);
+            Assert.Equal("OK", ok.DisplayedFont.text);
+            Assert.Equal(65, ok.DisplayedFont.fontSize);
+        }
+        finally
+        {
+            Host.Language = SystemLanguage.English;
+            textField.SetValue(strings, fullNames);
+        }
     }
 
     [Fact]

@@ -47,7 +47,7 @@ namespace DaltaRa.Diagnostics
             float totalTime = 0.0f;
 			float longestTime = 0.0f;
 			string longestValue = string.Empty;
-			float prevTime = times.Peek();
+			float prevTime = times.Count > 0 ? times.Peek() : 0f;
 			float currentTime = prevTime;
 			float firstTime = prevTime;
 			float timeTotal = 0;
