@@ -2,11 +2,11 @@
  * Shares a saved screenshot to one social network, with shareToFacebook taking priority over
  * shareToTwitter. sharePhoto stores the file path and action source, then either reads the file's
  * bytes and posts them with onFBPostComplete as the callback, or posts a status update with the
- * image, logging in first if needed so the login handler makes the post. Each completion handler
- * swaps the sprite to its _Clicked variant, shows the Done button, logs the share with platform,
- * source and scene name, and fires achievements. Awake hides the Done button, OnEnable subscribes
- * the handlers, and OnDisable removes them. Only the button that started a Twitter share posts
- * after the login and handles the finished request.
+ * image, logging in first if needed so the login handler makes the post. Each completion handler,
+ * unless the post failed, swaps the sprite to its _Clicked variant, shows the Done button, logs the
+ * share with platform, source and scene name, and fires achievements. Awake hides the Done button,
+ * OnEnable subscribes the handlers, and OnDisable removes them. Only the button that started a
+ * Twitter share posts after the login and handles the finished request.
  */
 using System;
 using UnityEngine;

@@ -35,6 +35,7 @@ public static class Game
         Shape.UsedReflectionAbility = false;
         Host.Levels.Clear();
         Host.WwwRedirect = null;
+        Host.RealTime = false;
         Time.timeScale = 1f;
     }
 
@@ -143,7 +144,7 @@ public static class Game
         File.WriteAllText(Path.Combine(Application.persistentDataPath, DynamicGameSettings.GAME_SETTING_FILE_NAME), settings);
     }
 
-    /// <summary>Runs frames until the condition holds; network answers come in real time.</summary>
+    /// <summary>Runs frames until the condition holds; network answers come in real time, and frames too with Host.RealTime.</summary>
     public static bool RunUntil(Func<bool> condition, float seconds = 10f)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -151,7 +152,7 @@ public static class Game
         {
             if (clock.Elapsed.TotalSeconds > seconds) return false;
             Host.Step();
-            System.Threading.Thread.Sleep(2);
+            System.Threading.Thread.Sleep(Host.RealTime ? (int)(Host.FrameTime * 1000) : 2);
         }
         return true;
     }

@@ -82,6 +82,8 @@ public class SettingsTests
         Assert.True(Game.RunUntil(() => reachable != null));
         Assert.False(reachable.Value);
 
+        // The check's timeout counts frame times, so frames follow the clock while a server answers.
+        Host.RealTime = true;
         using (Game.Server())
         {
             reachable = null;

@@ -46,6 +46,13 @@ public class StatsTests
         string photo = Path.Combine(Application.persistentDataPath, "ColorZen-ScreenCapture.png");
         Assert.True(File.Exists(photo));
 
+        // Offline, the Facebook post fails: the button shows no share and the Done button stays hidden.
+        GameObject facebook = GameObject.Find("ShareToFacebook");
+        Game.Tap(facebook);
+        Host.Run(0.2f);
+        Assert.Equal("ShareFacebook", facebook.GetComponent<tk2dSprite>().CurrentSprite.name);
+        Assert.Null(GameObject.Find("DoneButton"));
+
         TwitterCombo.Posts.Clear();
         GameObject twitter = GameObject.Find("ShareToTwitter");
         twitter.SetActive(false);

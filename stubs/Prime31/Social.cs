@@ -2,7 +2,8 @@
  * Stand-in for Prime31's social networking plug-ins (Twitter and Facebook): no network or
  * sign-in service is reached. Logging in succeeds one frame later through loginSucceededEvent;
  * a post is kept in Posts and its request finishes one frame later through requestDidFinishEvent
- * or the completion handler.
+ * or the completion handler, which gets an error for a Facebook post made while the device is
+ * offline.
  */
 using System;
 using System.Collections.Generic;
@@ -60,6 +61,7 @@ public class Facebook
     {
         Posts.Add(message + "|" + image.Length);
         Debug.Log("[Facebook] posted: " + message + " with an image of " + image.Length + " bytes");
-        Prime31Callbacks.Later(() => { if (completionHandler != null) completionHandler(null, message); });
+        string error = Application.internetReachability == NetworkReachability.NotReachable ? "The network is unreachable" : null;
+        Prime31Callbacks.Later(() => { if (completionHandler != null) completionHandler(error, message); });
     }
 }
