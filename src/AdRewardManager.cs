@@ -107,8 +107,8 @@ public class AdRewardManager
 	{
 		
 
-		initAdProvider(AdProviders.MediaBrix, 	7);
-		initAdProvider(AdProviders.AdColony, 	7);
+		initAdProvider(AdProviders.MediaBrix, 	AdLoadFlags.AD_LOAD_ALL);
+		initAdProvider(AdProviders.AdColony, 	AdLoadFlags.AD_LOAD_ALL);
 	}
 	
 	//for now will just call private call with flags of the level unlocked with the ad and the skips
@@ -203,7 +203,7 @@ public class AdRewardManager
 		}
 		else
 		{					
-			available = (getAvailableAdProvider(adType) == PROVIDER_NONE) ? false : true;
+			available = getAvailableAdProvider(adType) != PROVIDER_NONE;
 		}
 		return available;
 	}
@@ -423,9 +423,9 @@ public class AdRewardManager
 		// Each award call is worth 3 levels: an amount of 3 makes one call and 6 would make two;
 		// an amount that is not a multiple of 3 makes no call, though the watch is still logged
 		// below.
-		if (iLevelsToReward % 3 == 0)
+		if (iLevelsToReward % PlayerDataManager.NUM_LEVELS_UNLOCKED_BY_AD_WATCH == 0)
 		{
-			int levelUnlockCount = iLevelsToReward / 3;
+			int levelUnlockCount = iLevelsToReward / PlayerDataManager.NUM_LEVELS_UNLOCKED_BY_AD_WATCH;
 
 			for (int i = 0; i < levelUnlockCount; i++)
 			{

@@ -45,7 +45,7 @@ public class AutoInitAdManager : MonoBehaviour
 		}
 		else
 		{
-			AdRewardManager.bootUpAdProvider(AdProviders.MediaBrix, 4);
+			AdRewardManager.bootUpAdProvider(AdProviders.MediaBrix, AdLoadFlags.AD_LOAD_REWARDS);
 		}
         isAdSystemInitialized = true;
 	}

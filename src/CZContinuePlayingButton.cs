@@ -33,7 +33,7 @@ public class CZContinuePlayingButton : CZButton {
       if (NumLevelsSinceAdForMax > NumLevelsSinceAdForMin && numLevelsSinceAd > NumLevelsSinceAdForMin) {
         pct = Mathf.Min(1f, (float)(numLevelsSinceAd - NumLevelsSinceAdForMin) / (float)(NumLevelsSinceAdForMax - NumLevelsSinceAdForMin));
       }
-      total += (int)Mathf.RoundToInt(pct * (float)(MaxSecondsDelay - MinSecondsDelay));
+      total += Mathf.RoundToInt(pct * (float)(MaxSecondsDelay - MinSecondsDelay));
       return total;
     }
   }

@@ -18,9 +18,6 @@ public class CZMediaBrixManager : MonoBehaviour, IAdProvider
     
     private const float AFTER_SHOWING_AD_DELAY_BEFORE_RELOADING = 1f;
 
-    private const int ViewsLoadFlag = 1;
-    private const int RewardsLoadFlag = 4;
-    
     private int adTypeLoadFlags;
     
     protected bool m_bServiceAvailable = false;       
@@ -437,9 +434,9 @@ public class CZMediaBrixManager : MonoBehaviour, IAdProvider
     {
         if (ServiceAvailable)
         {
-            if ((adTypeLoadFlags & RewardsLoadFlag) == RewardsLoadFlag)
+            if ((adTypeLoadFlags & AdLoadFlags.AD_LOAD_REWARDS) == AdLoadFlags.AD_LOAD_REWARDS)
                 startLoadingRewardsAd(adReward);
-            if ((adTypeLoadFlags & ViewsLoadFlag) == ViewsLoadFlag)
+            if ((adTypeLoadFlags & AdLoadFlags.AD_LOAD_VIEWS) == AdLoadFlags.AD_LOAD_VIEWS)
                 startLoadingViewsAds(adReward);
         }
         else

@@ -22,8 +22,7 @@ namespace DaltaRa.Ads
 
         public static string ConvertToString(this AdTypes current)
         {
-            string retValue = current.ToString();
-            return retValue;
+            return current.ToString();
         }
 
         public static AdTypes ConvertToAdTypesEnum(string adTypes)

@@ -116,8 +116,7 @@ namespace DaltaRa.Settings
 		
 		public T GetAdProviderData<T>(string name) where T : AdProviderData
 		{
-			T providerData = Providers.Find(match => string.Equals(name, match.Name, StringComparison.CurrentCultureIgnoreCase)) as T;
-			return providerData;
+			return Providers.Find(match => string.Equals(name, match.Name, StringComparison.CurrentCultureIgnoreCase)) as T;
 		}
 		
 		
