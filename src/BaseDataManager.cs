@@ -89,7 +89,7 @@ public class BaseDataManager : IDataTransformer
         // based only on level number and chapter
         for (int i = levelNumber; i >= 1; i--)
         {
-            if (i <= 20 && !IsLevelOwned(chapterNumber, i))
+            if (i <= LevelStore.NUM_LEVELS_PER_CHAPTER && !IsLevelOwned(chapterNumber, i))
             {
                 // has not owned this level yet so own it
                 OwnLevel(chapterNumber, i);
@@ -333,7 +333,7 @@ public class BaseDataManager : IDataTransformer
         bool hasNextLevel = false;
 
         nextLevel = levelValue + 1;
-        if (nextLevel <= 20)
+        if (nextLevel <= LevelStore.NUM_LEVELS_PER_CHAPTER)
         {
             nextLevelCh = chapterName;
             hasNextLevel = true;
@@ -373,7 +373,7 @@ public class BaseDataManager : IDataTransformer
                 else //level 1 of a chapter .. check the previous chapter too
                 {
 
-                    unlocked = (chapterName > 1) && IsLevelCompleted(chapterName - 1, 20);
+                    unlocked = (chapterName > 1) && IsLevelCompleted(chapterName - 1, LevelStore.NUM_LEVELS_PER_CHAPTER);
                     if (unlocked && autoUnlock)
                     {
                         InternalUnlockLevel(levelName);
@@ -422,7 +422,7 @@ public class BaseDataManager : IDataTransformer
 
         for (int i = levelPack.FirstChapterIndex; i <= levelPack.LastChapterIndex; i++)
         {
-            for (int j = 1; j <= 20; j++)
+            for (int j = 1; j <= LevelStore.NUM_LEVELS_PER_CHAPTER; j++)
             {
                 if (IsLevelCompleted(i, j))
                 {
@@ -442,7 +442,7 @@ public class BaseDataManager : IDataTransformer
 
             for (int i = 1; i <= LevelStore.TotalChapters; i++)
             {
-                for (int j = 1; j <= 20; j++)
+                for (int j = 1; j <= LevelStore.NUM_LEVELS_PER_CHAPTER; j++)
                 {
                     if (IsLevelCompleted(i, j))
                     {

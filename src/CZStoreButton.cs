@@ -190,7 +190,7 @@ public class CZStoreButton : CZButton
 	{
        
 		GoogleIABManager.queryInventoryFailedEvent += HandleStoreKitManagerpurchaseFailed;
-        GoogleIABManager.queryInventorySucceededEvent += (inventory, arg2) =>
+        GoogleIABManager.queryInventorySucceededEvent += (inventory, skuInfos) =>
         {
             if (inventory.Count > 0)
             {
@@ -262,7 +262,7 @@ public class CZStoreButton : CZButton
 		yield return new WaitForSeconds(ACTIVITY_VIEW_TIMEOUT);
 	}
 
-	private void HandleStoreKitManagerpurchaseFailed(string obj)
+	private void HandleStoreKitManagerpurchaseFailed(string error)
 	{
 		//The user has cancelled OR a purchase error occured. 
 		StopCoroutine("PurchaseTimeout");
@@ -275,7 +275,7 @@ public class CZStoreButton : CZButton
 		}
 	}
 
-	private void HandleStoreKitManagerpurchaseSuccessful(StoreKitTransaction obj)
+	private void HandleStoreKitManagerpurchaseSuccessful(StoreKitTransaction transaction)
 	{
 		StopCoroutine("PurchaseTimeout");
 
@@ -283,7 +283,7 @@ public class CZStoreButton : CZButton
 
         string productId = ColorZenGameEngine.Instance.Store.GetProductIDFromPurchaseOption(purchaseItemType, productName);
 
-        if (obj.productIdentifier.ToLower() == productId.ToLower() || isRestore)
+        if (transaction.productIdentifier.ToLower() == productId.ToLower() || isRestore)
 		{
 			DeregisterPurchaseEvents();
 
@@ -294,7 +294,7 @@ public class CZStoreButton : CZButton
 			}
 
 			//Proceed with code that will provide the user their content
-			store.ExecutePurchase(obj.productIdentifier, isRestore, false);
+			store.ExecutePurchase(transaction.productIdentifier, isRestore, false);
 			
 
 			if (productId.ToLower() != "restore") //We don't want this setting for a restore purchase

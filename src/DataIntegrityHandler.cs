@@ -63,7 +63,7 @@ public class DataIntegrityHandler
 	{
 		Log ("About to award packs set in flag: " + flagToParse);
 		
-		for (uint flag = 1; flag < 17u; flag <<= 1)
+		for (uint flag = 1; flag < (uint)PackOwnershipFlags.ENUM_END; flag <<= 1)
 		{
 			if ((flagToParse & flag) == flag)
 			{
@@ -80,7 +80,7 @@ public class DataIntegrityHandler
 	{
 		uint flag = 0;
 		
-		for (uint loopFlag = 1; loopFlag < 17u; loopFlag <<= 1)
+		for (uint loopFlag = 1; loopFlag < (uint)PackOwnershipFlags.ENUM_END; loopFlag <<= 1)
 		{
 			string packIdentifier = ((PackOwnershipFlags)loopFlag).ToString ();
 			
@@ -228,7 +228,7 @@ public class DataIntegrityHandler
 	{
 		bool awardParsed = false;
 		
-		for (uint flag = 1; flag < 17u; flag <<= 1)
+		for (uint flag = 1; flag < (uint)PackOwnershipFlags.ENUM_END; flag <<= 1)
 		{
 			if ((flagToParse & flag) == flag)
 			{

@@ -61,7 +61,7 @@ public class LevelPackData
 
 	public Monetization.ItemPurchaseInfo PurchaseInfo { get; private set; }
 	public int ChapterCount { get { return m_pParsedChapterPrefixes.Count; } }
-	public int LevelsPerChapter { get { return 20; } }
+	public int LevelsPerChapter { get { return LevelStore.NUM_LEVELS_PER_CHAPTER; } }
 	public string ChapterPrefixes
 	{
 		get { return m_sChapterPrefixes; }
@@ -247,12 +247,12 @@ public class LevelPackData
 		if( isSamplePack() )
 		{
 			// should only contain 10 levels.
-			if( levelNumber > 10 )
+			if( levelNumber > LevelStore.NUM_LEVELS_PER_CHAPTER_SAMPLE )
 			{
 				result = false;
 			}
 		}
-		else if( levelNumber > 20 )
+		else if( levelNumber > LevelStore.NUM_LEVELS_PER_CHAPTER )
 		{
 			result = false;
 		}
@@ -310,11 +310,11 @@ public class LevelPackData
 
 		if (isSamplePack ())
 		{
-			levelNumber = 10.ToString ();
+			levelNumber = LevelStore.NUM_LEVELS_PER_CHAPTER_SAMPLE.ToString ();
 		}
 		else
 		{
-			levelNumber = 20.ToString ();
+			levelNumber = LevelStore.NUM_LEVELS_PER_CHAPTER.ToString ();
 		}
 		
 		if( m_pParsedChapterPrefixes != null

@@ -183,7 +183,7 @@ public class LevelPackDataManager
 		
 		foreach(KeyValuePair<string,LevelPackData> entry in LevelPackDataMap)
 		{            
-        	LevelPackData pLevelPackData = (LevelPackData)entry.Value;
+        	LevelPackData pLevelPackData = entry.Value;
 			
 			if (pLevelPackData.containsChapterPrefix(sChapterPrefix))
 			{
@@ -201,7 +201,7 @@ public class LevelPackDataManager
 		
 		foreach(KeyValuePair<string,LevelPackData> entry in LevelPackDataMap)
 		{            
-        	LevelPackData pLevelPackData = (LevelPackData)entry.Value;
+        	LevelPackData pLevelPackData = entry.Value;
 			
 			if (pLevelPackData.containsLevel(sLevelName))
 			{
@@ -309,7 +309,7 @@ public class LevelPackDataManager
 			
 			if (isSampleLevelPackChapter(chapter))
 			{
-				if (Convert.ToInt32(level) < 10)
+				if (Convert.ToInt32(level) < LevelStore.NUM_LEVELS_PER_CHAPTER_SAMPLE)
 				{ 
 					int nextLevelNum = Convert.ToInt32(level) + 1;
 					nextLevelName = chapter + "-" + nextLevelNum;
@@ -321,12 +321,12 @@ public class LevelPackDataManager
 			}
 			else
 			{
-				if (Convert.ToInt32(level) < 20)
+				if (Convert.ToInt32(level) < LevelStore.NUM_LEVELS_PER_CHAPTER)
 				{
 					int nextLevelNum = Convert.ToInt32(level) +1;
 					nextLevelName = chapter + "-" + nextLevelNum;
 				}
-				else if (Convert.ToInt32(level) == 20)
+				else if (Convert.ToInt32(level) == LevelStore.NUM_LEVELS_PER_CHAPTER)
 				{
 					//otherwise the level is 20 that we just completed
 					//so if the next chapter's prefix is part of the same level pack then we continue onto it

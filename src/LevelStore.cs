@@ -397,8 +397,7 @@ public class LevelStore
 
     public bool IsPurchased(LevelPackData pack)
     {
-        bool returnValue = this.IsPurchased(pack.PurchaseInfo.StoreID);
-        return returnValue;
+        return this.IsPurchased(pack.PurchaseInfo.StoreID);
     }
 
     /// <summary>
@@ -408,8 +407,7 @@ public class LevelStore
     /// <param name="productIdentifier">Product identifier.</param>
     public bool IsPurchased(string productIdentifier)
     {
-        bool returnValue = this.purchasedItems.Contains(productIdentifier.ToLower());
-        return returnValue;
+        return this.purchasedItems.Contains(productIdentifier.ToLower());
     }
     #endregion
 
@@ -585,17 +583,17 @@ public class LevelStore
     private void RegisterStoreSetupEvents()
     {
         GoogleIABManager.queryInventorySucceededEvent +=
-            (List<GooglePurchase> arg1, List<GoogleSkuInfo> arg2) =>
+            (List<GooglePurchase> purchases, List<GoogleSkuInfo> skuInfos) =>
             {
-            this.PopulatePlayerInventory(arg1);
+            this.PopulatePlayerInventory(purchases);
             this.HandleStoreKitManagerproductListReceived(null);
-            this.StoreGoogleSKUPrices(arg2);
+            this.StoreGoogleSKUPrices(skuInfos);
             CheckAndMarkPurchases.checkForAndMarkOwnedPurchases();                
             };
 
-        GoogleIABManager.queryInventoryFailedEvent += (string obj) =>
+        GoogleIABManager.queryInventoryFailedEvent += (string error) =>
         {
-            this.HandleStoreKitManagerproductListRequestFailed(obj);
+            this.HandleStoreKitManagerproductListRequestFailed(error);
         };  
     }
     
@@ -606,12 +604,12 @@ public class LevelStore
     #endregion
     #region Apple 
 
-    private void HandleStoreKitManagerproductListRequestFailed(string obj)
+    private void HandleStoreKitManagerproductListRequestFailed(string error)
     {
         DeregistersStoreSetupEvents();
     }
     
-    private void HandleStoreKitManagerproductListReceived(List<StoreKitProduct> obj)
+    private void HandleStoreKitManagerproductListReceived(List<StoreKitProduct> products)
     {
         DeregistersStoreSetupEvents();
     }

@@ -269,7 +269,7 @@ public class PlayerDataManager
             DataManager.OwnChapter(c);
             DataManager.UnlockChapter(c);
 
-			for (var l = 1; l <= 20; ++l)
+			for (var l = 1; l <= LevelStore.NUM_LEVELS_PER_CHAPTER; ++l)
 			{
                 DataManager.OwnLevel(c, l);
                 DataManager.UnlockLevel(c, l);
@@ -291,10 +291,10 @@ public class PlayerDataManager
 		int intChapLow = System.Convert.ToInt32(chapterLow);
 		int intChapHigh = System.Convert.ToInt32(chapterHigh);
 
-		int numLevels = 20;
+		int numLevels = LevelStore.NUM_LEVELS_PER_CHAPTER;
 		if (lpData.isSamplePack())
 		{
-			numLevels = 10;
+			numLevels = LevelStore.NUM_LEVELS_PER_CHAPTER_SAMPLE;
 		}
 
 		for (int chapter = intChapLow; chapter <= intChapHigh; ++chapter)
@@ -346,11 +346,11 @@ public class PlayerDataManager
 		int numLevels = -1;
 		if (packData.isSamplePack())
 		{
-			numLevels = 10;
+			numLevels = LevelStore.NUM_LEVELS_PER_CHAPTER_SAMPLE;
 		}
 		else
 		{
-			numLevels = 20;
+			numLevels = LevelStore.NUM_LEVELS_PER_CHAPTER;
 		}
 
 		for (var c = chapEnd; c >= chapStart; --c)
@@ -469,7 +469,7 @@ public class PlayerDataManager
 		bool entireChapterCompleted = true;
 		levelsCompleted = 0;
 
-		for (int level = 1; level <= 20; ++level)
+		for (int level = 1; level <= LevelStore.NUM_LEVELS_PER_CHAPTER; ++level)
 		{
 			if (!DataManager.IsLevelCompleted(int.Parse(chapterPrefix), level))
 			{
@@ -489,7 +489,7 @@ public class PlayerDataManager
 		string completingLevel)
 	{
 		bool entireChapterCompleted = true;
-		for (int level = 1; level <= 20; ++level)
+		for (int level = 1; level <= LevelStore.NUM_LEVELS_PER_CHAPTER; ++level)
 		{
 			string levelName = chapterPrefix + "-" + level;
 			if (!DataManager.IsLevelCompleted(int.Parse(chapterPrefix), level) &&
@@ -809,7 +809,7 @@ public class PlayerDataManager
 
 		for (int i = levelId; i < levelId+NUM_LEVELS_UNLOCKED_BY_AD_WATCH; ++i)
 		{
-			if (i < 0 || i > 20)
+			if (i < 0 || i > LevelStore.NUM_LEVELS_PER_CHAPTER)
 			{
 				DebugUtils.LogError("awardOwnershipOfLevelsForAdWatch : levelId : "+i+" is invalid, aborting");
 				break;
@@ -852,7 +852,7 @@ public class PlayerDataManager
 		else
 		{
 			priorChapterId = chapterId-1;
-			priorLevelId = 20;	
+			priorLevelId = LevelStore.NUM_LEVELS_PER_CHAPTER;	
 		}
 		
 		priorLevel = priorChapterId.ToString()+"-"+priorLevelId.ToString();
@@ -910,9 +910,9 @@ public class PlayerDataManager
 			nextLevelId = 1;
 			nextChapterId = int.Parse(lpdCurrentPackOfInterst.getFirstChapterInPack());
 		}
-		else if (nextLevelId > 20)
+		else if (nextLevelId > LevelStore.NUM_LEVELS_PER_CHAPTER)
 		{
-			nextLevelId = nextLevelId % 20;
+			nextLevelId = nextLevelId % LevelStore.NUM_LEVELS_PER_CHAPTER;
 			nextChapterId = chapterId + 1;
 		}
 

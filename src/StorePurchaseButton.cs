@@ -57,9 +57,9 @@ public class StorePurchaseButton : Button
         {
 
             GoogleIABManager.queryInventoryFailedEvent += HandleStoreKitManagerpurchaseFailed;
-            GoogleIABManager.queryInventorySucceededEvent += inventoryReceived = (arg1, arg2) => {
-                if(arg1.Count > 0)
-                    foreach(GooglePurchase purchase in arg1)
+            GoogleIABManager.queryInventorySucceededEvent += inventoryReceived = (purchases, skuInfos) => {
+                if(purchases.Count > 0)
+                    foreach(GooglePurchase purchase in purchases)
                     {
                         StoreKitTransaction transaction = new StoreKitTransaction();
                         transaction.productIdentifier = purchase.productId;
@@ -96,11 +96,11 @@ public class StorePurchaseButton : Button
     private void RegisterPurchaseEvents() 
     {
         DeregisterPurchaseEvents();
-        GoogleIABManager.purchaseSucceededEvent += purchaseSucceeded = (GooglePurchase obj) => { StoreKitTransaction transaction = new StoreKitTransaction();
-        transaction.productIdentifier = obj.productId;
+        GoogleIABManager.purchaseSucceededEvent += purchaseSucceeded = (GooglePurchase purchase) => { StoreKitTransaction transaction = new StoreKitTransaction();
+        transaction.productIdentifier = purchase.productId;
             HandleStoreKitManagerpurchaseSuccessful(transaction);
         };
-        GoogleIABManager.purchaseFailedEvent += purchaseFailed = (string obj) => { HandleStoreKitManagerpurchaseFailed(obj);
+        GoogleIABManager.purchaseFailedEvent += purchaseFailed = (string error) => { HandleStoreKitManagerpurchaseFailed(error);
         };
     }
 
@@ -118,8 +118,8 @@ public class StorePurchaseButton : Button
     /// <summary>
     /// Handles the store kit manager purchase failed by showing error message
     /// </summary>
-    /// <param name="obj">Object.</param>
-    private void HandleStoreKitManagerpurchaseFailed (string obj) 
+    /// <param name="error">The store's error message.</param>
+    private void HandleStoreKitManagerpurchaseFailed (string error) 
     {
         DeregisterPurchaseEvents();
 
@@ -132,15 +132,15 @@ public class StorePurchaseButton : Button
     /// <summary>
     /// Handles the store kit manager purchase successful by showing success message and executing ExecutePurchase method on store with the new level name
     /// </summary>
-    /// <param name="obj">Object.</param>
-    private void HandleStoreKitManagerpurchaseSuccessful (StoreKitTransaction obj) 
+    /// <param name="transaction">The completed transaction.</param>
+    private void HandleStoreKitManagerpurchaseSuccessful (StoreKitTransaction transaction) 
     {
         DeregisterPurchaseEvents();
         if (successScrim != null)
         {
             successScrim.SetActive(true);
         }
-        store.ExecutePurchase(obj.productIdentifier);
+        store.ExecutePurchase(transaction.productIdentifier);
 
     }
 }

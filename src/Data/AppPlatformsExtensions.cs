@@ -27,8 +27,7 @@ namespace Data
 
         public static string ConvertToString(this AppPlatforms current)
         {
-            string retVal = current.ToString();
-            return retVal;
+            return current.ToString();
         }
 
         public static AppPlatforms ConvertToAppPlatformsEnum(this string platforms)

@@ -28,8 +28,7 @@ namespace DaltaRa.Devices
 		
 		public static string ConvertToString(this AppPlatforms current)
 		{
-			string platformStr = current.ToString();
-			return platformStr;
+			return current.ToString();
 		}
 		
 		public static AppPlatforms ConvertToAppPlatformsEnum(string platforms)

@@ -21,8 +21,7 @@ namespace DaltaRa.Purchases
 
         public static string ConvertToString(this Stores current)
         {
-            var enumAsString = current.ToString();
-            return enumAsString;
+            return current.ToString();
         }
 
         public static Stores ConvertToStoresEnum(string stores)
