@@ -800,12 +800,12 @@ public class CachedDataManager : BaseDataManager
 	}
 	private int convertToJSLevelValue(int chapter, int level)
 	{
-		return 20 * (chapter - 1) + (level - 1);
+		return LevelStore.NUM_LEVELS_PER_CHAPTER * (chapter - 1) + (level - 1);
 	}
     private int convertFromJSLevelValue(int jsValue, out int chapter, out int level)
     {
-        chapter = jsValue / 20 + 1;
-        level = jsValue % 20 + 1;
+        chapter = jsValue / LevelStore.NUM_LEVELS_PER_CHAPTER + 1;
+        level = jsValue % LevelStore.NUM_LEVELS_PER_CHAPTER + 1;
         return level;
     }
 	#endregion

@@ -322,12 +322,12 @@ public class PlayerDataManager
 	public static void GainOwnershipOfFreeVersionClassicPack()
 	{
         DataManager.OwnChapter(1);
-		for (var l = 20; l >= 1; --l)
+		for (var l = LevelStore.NUM_FREE_LEVELS_IN_CHAPTER_1; l >= 1; --l)
 		{
             DataManager.OwnLevel(1, l);
 		}
         DataManager.OwnChapter(2);
-		for (var l = 10; l >= 1; --l)
+		for (var l = LevelStore.NUM_FREE_LEVELS_IN_CHAPTER_2; l >= 1; --l)
 		{
             DataManager.OwnLevel(2, l);
 		}
