@@ -578,7 +578,7 @@ public class CZSequenceStateMachine
         int nextLevel = level + 1;
         int nextChapter = chapter;
         
-        if (nextLevel > 20)
+        if (nextLevel > LevelStore.NUM_LEVELS_PER_CHAPTER)
         {
             nextLevel = 1;
             ++nextChapter;
@@ -590,7 +590,7 @@ public class CZSequenceStateMachine
         }
         else if (currentPackData.isSamplePack())
         {
-            if (nextLevel > 10)
+            if (nextLevel > LevelStore.NUM_LEVELS_PER_CHAPTER_SAMPLE)
             {
                 levelName = "Home";
             }
@@ -785,7 +785,7 @@ public class CZSequenceStateMachine
                                 &&  nextLevelPackData != null
                                 && !nextLevelPackData.isSamplePack()
                                 && chapterPrefix == thirdChapterInPack
-                                && actualLevelNumber == 20;//(level number is 20 means last level of chapter) 
+                                && actualLevelNumber == LevelStore.NUM_LEVELS_PER_CHAPTER;//(the last level of the chapter) 
                             
         return shouldShowThreeTwenty;
     }
@@ -985,7 +985,7 @@ public class CZSequenceStateMachine
         bool ads = AdRewardManager.isAnyAdAvailable(AdTypes.Rewards);
         String levelNumber = LevelPackDataManager.GetLevelNumberBySceneName(levelName);
         int actualLevelNumber = Convert.ToInt32(levelNumber);
-        if (actualLevelNumber == 20)
+        if (actualLevelNumber == LevelStore.NUM_LEVELS_PER_CHAPTER)
         {
             if (ads)
             {

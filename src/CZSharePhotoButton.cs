@@ -114,7 +114,7 @@ public class CZSharePhotoButton : CZButton
 		ColorZenGameEngine.Instance.AchievementManager.FirePostedPhoto();
 	}
 
-	private void HandleTwitterManagerloginSucceededEvent(string obj)
+	private void HandleTwitterManagerloginSucceededEvent(string username)
 	{
 		if (!sharingToTwitter)
 		{
@@ -133,7 +133,7 @@ public class CZSharePhotoButton : CZButton
 	/// <summary>
 	/// Runs when a TwitterManager request finishes and marks this button's share as done.
 	/// </summary>
-	private void HandleTwitterManagerRequestDidFinishEvent(object obj)
+	private void HandleTwitterManagerRequestDidFinishEvent(object result)
 	{
 		if (!sharingToTwitter)
 		{

@@ -32,10 +32,10 @@ public class LevelSelectScreenButtonColorChanger : MonoBehaviour {
 	protected void updateButtonColors() {
 		// color each button by its column, leaving not mastered buttons as they are.
 		for (int row = 0; row < LevelSelectButtons.transform.childCount; row++) {
-			GameObject kLevelRowObj = (GameObject)LevelSelectButtons.transform.GetChild(row).gameObject;
+			GameObject kLevelRowObj = LevelSelectButtons.transform.GetChild(row).gameObject;
 			for (int col = 0; col < kLevelRowObj.transform.childCount; col++) {
-				Color kButtonColor = (Color)ColumnColors[col];
-				GameObject btnGO = (GameObject)kLevelRowObj.transform.GetChild(col).gameObject;
+				Color kButtonColor = ColumnColors[col];
+				GameObject btnGO = kLevelRowObj.transform.GetChild(col).gameObject;
 				tk2dSprite btnSprite = btnGO.GetComponent<tk2dSprite>();
 				if (btnSprite != null && btnSprite.color != LevelSelectScreen.NotMasteredColor) {
 					btnSprite.color = kButtonColor;

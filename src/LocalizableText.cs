@@ -209,8 +209,7 @@ public class LocalizableText : MonoBehaviour
         // A factor of zero or below means this language has no override.
         if (customFontSizePercentage > 0)
         {
-            float num = customFontSizePercentage * DefaultFontSize;
-            customFontSize = (int)num;
+            customFontSize = (int)(customFontSizePercentage * DefaultFontSize);
         }
         return customFontSize;
     }

@@ -41,8 +41,7 @@ public class PlatformAchievementData
         // FindIndex returns the first pair whose platform matches, so later duplicates for the
         // same platform are ignored; no match yields an empty string.
         var index = platformAchievementIds.FindIndex(element => element.Key.HasAppPlatform(platform));
-        string result = index >= 0 ? platformAchievementIds[index].Value : string.Empty;
-        return result;
+        return index >= 0 ? platformAchievementIds[index].Value : string.Empty;
     }
 
     public string ID { get; private set; }

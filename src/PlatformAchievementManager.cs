@@ -265,7 +265,7 @@ public abstract class PlatformAchievementManager
         {
             if(level == 1)
             {
-                BitArray levelTracker = new BitArray(20);
+                BitArray levelTracker = new BitArray(LevelStore.NUM_LEVELS_PER_CHAPTER);
                 levelTracker.Set(0, true);
                 perfectionTracker = new KeyValuePair<int, BitArray>(chapter, levelTracker);
             }
@@ -289,7 +289,7 @@ public abstract class PlatformAchievementManager
             {
                 //Update tracker and construct an achievement!
                 perfectionTracker.Value.Set(index,true);
-                if(level == 20)
+                if(level == LevelStore.NUM_LEVELS_PER_CHAPTER)
                 {
                     var id = ExtractPlatformAchievementId(achievementData);
                     UpdateAchievementProgress(id, 1);
