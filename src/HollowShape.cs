@@ -54,38 +54,38 @@ public class HollowShape : Shape {
         GameObject topWall = new GameObject();
         topWall.name = "TopWall";
         topWall.AddComponent("BoxCollider");
-        BoxCollider b1 = topWall.GetComponent<BoxCollider>();
+        BoxCollider topCollider = topWall.GetComponent<BoxCollider>();
         // Set in world space while the new wall has no parent, so it is measured from the world
         // origin.
-        b1.transform.position = topPosition;
-        b1.transform.localScale = topScale;
+        topCollider.transform.position = topPosition;
+        topCollider.transform.localScale = topScale;
         topWall.SetParent(wallsParent, true, true);
 
         //Bot wall
         GameObject botWall = new GameObject();
         botWall.name = "BotWall";
         botWall.AddComponent("BoxCollider");
-        BoxCollider b2 = botWall.GetComponent<BoxCollider>();
-        b2.transform.position = botPosition;
-        b2.transform.localScale = botScale;
+        BoxCollider botCollider = botWall.GetComponent<BoxCollider>();
+        botCollider.transform.position = botPosition;
+        botCollider.transform.localScale = botScale;
         botWall.SetParent(wallsParent, true, true);
 
         //left wall
         GameObject leftWall = new GameObject();
         leftWall.name = "LeftWall";
         leftWall.AddComponent("BoxCollider");
-        BoxCollider b3 = leftWall.GetComponent<BoxCollider>();
-        b3.transform.position = leftPosition;
-        b3.transform.localScale = leftScale;
+        BoxCollider leftCollider = leftWall.GetComponent<BoxCollider>();
+        leftCollider.transform.position = leftPosition;
+        leftCollider.transform.localScale = leftScale;
         leftWall.SetParent(wallsParent, true, true);
 
         //right wall
         GameObject rightWall = new GameObject();
         rightWall.name = "RightWall";
         rightWall.AddComponent("BoxCollider");
-        BoxCollider b4 = rightWall.GetComponent<BoxCollider>();
-        b4.transform.position = rightPosition;
-        b4.transform.localScale = rightScale;
+        BoxCollider rightCollider = rightWall.GetComponent<BoxCollider>();
+        rightCollider.transform.position = rightPosition;
+        rightCollider.transform.localScale = rightScale;
         rightWall.SetParent(wallsParent, true, true);
 	}
 

@@ -126,42 +126,42 @@ public class LinkedShapesSet : MonoBehaviour {
 
 		if(moveX)
 		{
-			returnValue |= 1;
+			returnValue |= ShapeMovementLinkage.MOVEMENT_X_NORMAL;
 		}
 		
 		if(moveY)
 		{
-			returnValue |= 2;
+			returnValue |= ShapeMovementLinkage.MOVEMENT_Y_NORMAL;
 		}
 		
 		if(mirrorX)
 		{
-			returnValue |= 4;
+			returnValue |= ShapeMovementLinkage.MOVEMENT_X_MIRROR;
 		}
 		
 		if(mirrorY)
 		{
-			returnValue |= 8;
+			returnValue |= ShapeMovementLinkage.MOVEMENT_Y_MIRROR;
 		}
 
 		if(moveXmoveY)
 		{
-			returnValue |= 16;
+			returnValue |= ShapeMovementLinkage.MOVEMENT_X_MOVES_Y;
 		}
 
 		if(moveYmoveX)
 		{
-			returnValue |= 32;
+			returnValue |= ShapeMovementLinkage.MOVEMENT_Y_MOVES_X;
 		}
 
 		if(moveXmirrorY)
 		{
-			returnValue |= 64;
+			returnValue |= ShapeMovementLinkage.MOVEMENT_X_MIRRORS_Y;
 		}
 
 		if(moveYmirrorX)
 		{
-			returnValue |= 128;
+			returnValue |= ShapeMovementLinkage.MOVEMENT_Y_MIRRORS_X;
 		}
 
 		if(returnValue == 0)

@@ -36,8 +36,7 @@ public class TimeManager
     public static DateTime UnixTimestampToDateTime(ulong unixTimestamp)
     {
         System.DateTime unixYear0 = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-        System.DateTime dt = unixYear0.AddSeconds(unixTimestamp).ToLocalTime();
-        return dt;
+        return unixYear0.AddSeconds(unixTimestamp).ToLocalTime();
     }
 
     public static string UnixTimestampToDateString (ulong unixTimestamp)
