@@ -50,9 +50,7 @@ public class BaseMonoBehaviour : MonoBehaviour
     protected GameObject CreateGameObjectFromPrefab(string prefabName)
     {
         Object prefab = Resources.Load(prefabName);
-        GameObject go = CreateGameObjectFromPrefab(prefab);
-
-        return go;
+        return CreateGameObjectFromPrefab(prefab);
     }
 
     protected GameObject CreateGameObjectFromPrefab(Object prefab)

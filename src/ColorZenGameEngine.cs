@@ -349,7 +349,7 @@ public abstract class ColorZenGameEngine : MonoBehaviour
         }
     }
 
-    private void HandleAlertButtonClickedEvent (string obj)
+    private void HandleAlertButtonClickedEvent (string buttonText)
     {
         // Unsubscribes first so each alert is handled by one click; any button opens the store
         // page and lets the next poll show the alert again.
@@ -460,8 +460,7 @@ public abstract class ColorZenGameEngine : MonoBehaviour
     private bool IsDeprecatedVersion(List<string> deprecationList)
     {
         // Exists stops at the first entry equal to the current version; an empty list gives false.
-        bool retVal = deprecationList.Exists( (string value) => { return CurrentVersion == value; });
-        return retVal;
+        return deprecationList.Exists( (string value) => { return CurrentVersion == value; });
     }
 
     private static int VersionCompareTo(TrackedBundleVersionInfo info1, TrackedBundleVersionInfo info2)
@@ -509,7 +508,7 @@ public abstract class ColorZenGameEngine : MonoBehaviour
         }
     }
     
-    void gameSettings_GameSettingsUpdated (XMLNode obj)
+    void gameSettings_GameSettingsUpdated (XMLNode settings)
     {
         // Reapplies the lock whenever remote settings change; flags cleared by an earlier lock are
         // never turned back on here.

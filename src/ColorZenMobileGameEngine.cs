@@ -125,7 +125,7 @@ public class ColorZenMobileGameEngine : ColorZenGameEngine
     #endregion
     #region Services Initialization Event Methods
     
-    private void serviceNotReadyHandler( string obj )
+    private void serviceNotReadyHandler( string error )
     {
         Debug.Log( "Amazon Isn't Ready" );
 

@@ -38,8 +38,7 @@ public static class ConfigBundleVersionChecker
             // IndexOutOfRangeException.
             var searchGUIDPath = System.IO.Directory.GetFiles("Assets/Scripts/", TrackedBundleVersionInfoName + ".txt",
                                                               System.IO.SearchOption.AllDirectories);
-            var searchGUIDPathResult = searchGUIDPath[0];
-            return searchGUIDPathResult;
+            return searchGUIDPath[0];
         }
     }
 

@@ -233,8 +233,8 @@ public partial class LocalizationManager {
 		stringValueMapping = new Dictionary<string, string>();
 		stringValueMapping[VALUE_CHAPTER_NUMBER] = LevelPackDataManager.GetPlayerFacingChapterNumberByChapterPrefix(PlayerDataManager.CurrentChapter.ToString()).ToString();
 		stringValueMapping[VALUE_NUM_SKIPS_AVAILABLE] = PlayerDataManager.DataManager.AvailableSkips.ToString();
-		stringValueMapping[VALUE_AD_WATCH_REWARD_NUM_SKIPS] = 1.ToString();
-		stringValueMapping[VALUE_AD_WATCH_REWARD_NUM_LEVELS] = 3.ToString();
+		stringValueMapping[VALUE_AD_WATCH_REWARD_NUM_SKIPS] = PlayerDataManager.NUM_SKIPS_TO_AWARD_FOR_AD_WATCH.ToString();
+		stringValueMapping[VALUE_AD_WATCH_REWARD_NUM_LEVELS] = PlayerDataManager.NUM_LEVELS_UNLOCKED_BY_AD_WATCH.ToString();
 
 		if (optionalValueReplacement != null && optionalValueReplacement.Length > 0) {
 			stringValueMapping[REPLACEMENT_VALUE] = optionalValueReplacement;
@@ -334,9 +334,7 @@ public class LocalizationNode {
 	}
 
 	public int GetFontSizeForLanguage(SystemLanguage language) {
-		int size = fontSize;
-
-		return size;
+		return fontSize;
 	}
 
 	public string GetTextForLanguage(SystemLanguage language) {
