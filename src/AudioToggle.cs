@@ -10,14 +10,14 @@ public class AudioToggle : Button
 		
 	private void Awake () 
 	{
-		int value = CZPlayerData.GetInt("audio_setting");
+		int value = CZPlayerData.GetInt(MusicController.AUDIO_STATE_KEY);
 		SetAudioState(value);
 	}
 	
 	private void SetAudioState(int newStateInt)
 	{
 		// set value in prefs
-		CZPlayerData.SetInt("audio_setting", newStateInt);
+		CZPlayerData.SetInt(MusicController.AUDIO_STATE_KEY, newStateInt);
 
 		AudioState localNewMusicState;
 		localNewMusicState = (AudioState)newStateInt;
@@ -53,7 +53,7 @@ public class AudioToggle : Button
 
 	protected override void OnButtonHit()
 	{
-		int value = CZPlayerData.GetInt("audio_setting");
+		int value = CZPlayerData.GetInt(MusicController.AUDIO_STATE_KEY);
 		value = (value + 1) % 3;
 		SetAudioState(value);	
 		

@@ -9,7 +9,7 @@ public class CZWatchUnityAdButton : CZButton {
     Debug.Log ("This is where we would trigger an ad watch.");
     base.OnButtonPressed();
     oldTimescale = Time.timeScale;
-    Time.timeScale = 0; // Pause the game.
+    Time.timeScale = PauseMenuController.TIME_SCALE_PAUSED; // Pause the game.
     UnityAdsInterface.ShowAdd(AdDisplayComplete); // Note: we remove pause after ad in the completed listener.
   }
   

@@ -28,7 +28,7 @@ namespace Monetization
 
 			if (purchaseInfo != null)
 			{
-				PurchaseInfo = new global::Monetization.ItemPurchaseInfo(purchaseInfo);
+				PurchaseInfo = new ItemPurchaseInfo(purchaseInfo);
 			}
 		}
 
