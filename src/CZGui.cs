@@ -224,6 +224,6 @@
         {
             // The flash is loaded and instantiated on every call. It is not stored in
             // CurrentlyShowingDialog, so it neither hides nor replaces the current dialog.
-            GameObject kCameraFlash = Instantiate( Resources.Load( "FlashScrim", typeof(GameObject) ) ) as GameObject;
+            Instantiate( Resources.Load( "FlashScrim", typeof(GameObject) ) );
         }
     }

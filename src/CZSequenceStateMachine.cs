@@ -552,7 +552,6 @@ public class CZSequenceStateMachine
 
         if (nextLevelName.Contains("-"))
         {
-            bool levelAlreadyUnlocked = PlayerDataManager.DataManager.IsLevelOwned(nextLevelName);
             PlayerDataManager.DataManager.UnlockLevel(nextLevelName);
             bool isBeginningOfChapter = LevelPackDataManager.GetLevelNumberIntBySceneName(nextLevelName) == 1;
 

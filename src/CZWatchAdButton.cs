@@ -33,11 +33,11 @@ public class CZWatchAdButton : CZButton
 
             CZGui.Instance.hideCurrentlyShowingDialog();
             registerToListenToNextAd();
-            bool success = AdRewardManager.requestWatchAd(AssociatedAdType, AssociatedAdRewardType);
+            AdRewardManager.requestWatchAd(AssociatedAdType, AssociatedAdRewardType);
         }
     }
 
-    protected void onAdViewDoneForLevels(object send, AdViewResult e)
+    protected void onAdViewDoneForLevels(object sender, AdViewResult e)
     {
         LevelRewardAdView levelRewardAdView = e as LevelRewardAdView;
         if (levelRewardAdView != null)

@@ -46,7 +46,6 @@ public class ChangeShapeColorsManager : MonoBehaviour
         updateShapesColors(fromColorIndex, toColorIndex);
         updateWinColor(fromColorIndex, toColorIndex);
 
-        Color initialBackgroundColor = Camera.mainCamera.backgroundColor;
         Color fromColor = getPaletteColorByIndex(fromColorIndex);
         Color toColor = getPaletteColorByIndex(toColorIndex);
         if(Camera.mainCamera.backgroundColor == fromColor)

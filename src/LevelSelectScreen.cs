@@ -147,7 +147,6 @@ public class LevelSelectScreen : MonoBehaviour {
 	/// <param name="kButtonGO"></param>
 	protected void setButtonToUnlockedButNotCompleted(GameObject kButtonGO)
 	{
-		LevelSelectButton lsBtn = kButtonGO.GetComponent<LevelSelectButton>();
 		kButtonGO.GetComponent<tk2dSprite>().color = NotMasteredColor;
 	}
 }

@@ -114,8 +114,6 @@ public class PauseMenuController : MonoBehaviour
     {
         if (isPausingEnabled)
         {
-            ShapeManager shapeManagerRef = GameObject.FindObjectOfType(typeof(ShapeManager)) as ShapeManager;
-
 			bool shouldOpenFailLevelDialog = false;
 
 			if (CZGui.Instance.getDialogInSceneByName (CZGui.DIALOG_PREFABNAME_FAILED_LEVEL) != null) {

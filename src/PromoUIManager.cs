@@ -46,7 +46,7 @@ public class PromoUIManager : BaseMonoBehaviour {
         if (promo != null && 
             CZPlayerData.HasSeenPromoDialog(promo.UniquePromotionCode) == false)
         {
-            GameObject promoGo = CreateGameObjectFromPrefab(promoDialog);
+            CreateGameObjectFromPrefab(promoDialog);
             CZPlayerData.SeenPromoDialog(promo.UniquePromotionCode);
         }
     }
