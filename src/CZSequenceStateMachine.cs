@@ -298,8 +298,8 @@ public class CZSequenceStateMachine
         switch (currentSequenceStep)
         {
             case SEQ_WIN_SAMPLE_START:
-                bool isLastLevletInPackVaLevelName = isLevelLastLevelOfPack(Application.loadedLevelName);
-                if (isLastLevletInPackVaLevelName)
+                bool isLastLevelOfPackInLevelName = isLevelLastLevelOfPack(Application.loadedLevelName);
+                if (isLastLevelOfPackInLevelName)
                 {
                     nextStep = SEQ_WIN_SAMPLE_SHOW_PACK_UPSELL;
                 }
@@ -377,7 +377,7 @@ public class CZSequenceStateMachine
         return SEQ_WIN_NORMAL_CHECK_SAMSUNG_PROMO;
     }
 
-    private String determineNextStepCheckSountrackUpsell()
+    private String determineNextStepCheckSoundtrackUpsell()
     {
         if (Application.loadedLevelName == "4-10")
         {
@@ -389,7 +389,7 @@ public class CZSequenceStateMachine
         }
     }
 
-    private String determineNextStepCheckSamungPromo()
+    private String determineNextStepCheckSamsungPromo()
     {
         if (shouldShowSamsungPromo(Application.loadedLevelName))
         {
@@ -681,7 +681,7 @@ public class CZSequenceStateMachine
 
     private void checkSoundtrackUpsell()
     {
-        String nextStep = determineNextStepCheckSountrackUpsell();
+        String nextStep = determineNextStepCheckSoundtrackUpsell();
         Dictionary<StepArgs, String> args = new Dictionary<StepArgs, String>();
         args.Add(StepArgs.NextSequenceStep, nextStep);
         signalStepEnd(args);
@@ -689,7 +689,7 @@ public class CZSequenceStateMachine
 
     private void checkSamsungPromo()
     {
-        String nextStep = determineNextStepCheckSamungPromo();
+        String nextStep = determineNextStepCheckSamsungPromo();
         Dictionary<StepArgs, String> args = new Dictionary<StepArgs, String>();
         args.Add(StepArgs.NextSequenceStep, nextStep);
         signalStepEnd(args);

@@ -620,9 +620,9 @@ public class LevelStore
 
     #region Setup
 
-    private void PopulatePlayerInventory(List<GooglePurchase> recievedInventory)
+    private void PopulatePlayerInventory(List<GooglePurchase> receivedInventory)
     {
-        foreach(GooglePurchase purchase in recievedInventory)
+        foreach(GooglePurchase purchase in receivedInventory)
         {
             this.debugStoreGoogle("Adding to google purchase player inventory : " + purchase.productId.ToLower());
             this.purchasedItems.Add(purchase.productId.ToLower());

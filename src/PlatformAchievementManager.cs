@@ -277,15 +277,15 @@ public abstract class PlatformAchievementManager
         else
         {
             var index = level - 1;
-            bool pefectRun = true;
+            bool perfectRun = true;
             // For level 1 this loop runs zero times, so the check passes and bit 0 is set again
             // without clearing later bits.
             for (int i = 0; i < level - 1; i++)
             {
-                pefectRun = pefectRun && perfectionTracker.Value[i];
+                perfectRun = perfectRun && perfectionTracker.Value[i];
             }
 
-            if (pefectRun)
+            if (perfectRun)
             {
                 //Update tracker and construct an achievement!
                 perfectionTracker.Value.Set(index,true);

@@ -901,14 +901,14 @@ public class PlayerDataManager
 		// the next sorted pack
 
 		LevelPackData lastPackAccessed = LevelPackDataManager.GetLevelPackDataByChapterPrefix(chapterId.ToString());
-		LevelPackData lpdCurrentPackOfInterst = LevelPackDataManager.getNextHighestPriorityUnOwnedLevelPack();
+		LevelPackData lpdCurrentPackOfInterest = LevelPackDataManager.getNextHighestPriorityUnOwnedLevelPack();
 		string lastLevelInPackAccessed = lastPackAccessed.getLastLevelInPack();
 		bool chapterLevelPackInfoSync = DataManager.IsLevelOwned(lastLevelInPackAccessed);
 		if (chapterLevelPackInfoSync && 
-		    lastPackAccessed.ID != lpdCurrentPackOfInterst.ID)
+		    lastPackAccessed.ID != lpdCurrentPackOfInterest.ID)
 		{
 			nextLevelId = 1;
-			nextChapterId = int.Parse(lpdCurrentPackOfInterst.getFirstChapterInPack());
+			nextChapterId = int.Parse(lpdCurrentPackOfInterest.getFirstChapterInPack());
 		}
 		else if (nextLevelId > LevelStore.NUM_LEVELS_PER_CHAPTER)
 		{
