@@ -27,7 +27,7 @@ public class BundleOfferDialog : BaseDialogController {
 	#endregion
 	
 	
-	#region Public/Interface Implmentation
+	#region Public/Interface Implementation
 	public override void ShowDialog() {
 		base.ShowDialog();
 		foreach (LocalizableText localizableText in dialogObject.GetComponentsInChildren<LocalizableText>()) {

@@ -167,7 +167,7 @@ public class DataIntegrityHandler
 		{
 			HandleServerResponse (response);
 			
-			StatLogger.getInstance().logDataSycnRequestSuccess(response.IdStatus.ToString());
+			StatLogger.getInstance().logDataSyncRequestSuccess(response.IdStatus.ToString());
 			
 			Log("Sync response sucessfully parsed");
 

@@ -68,7 +68,7 @@ public class StatLogger : MonoBehaviour
 		GA.API.Quality.NewEvent(Stats.DIALOG_SHOWN_CHAPTERMASTERY);
 	}
 
-	public void logDataSycnRequestSuccess(string status)
+	public void logDataSyncRequestSuccess(string status)
 	{
 		GA.API.Quality.NewEvent(Stats.DATA_SYNC_SUCCESS + status);
 	}

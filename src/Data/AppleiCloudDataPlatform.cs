@@ -18,7 +18,7 @@ namespace Data
         public AppleiCloudDataPlatform()
         {
             this.iCloudIsAlive = false;
-            ColorZenGameEngine.Instance.StartCoroutine(ListenForCloudAvailablity());
+            ColorZenGameEngine.Instance.StartCoroutine(ListenForCloudAvailability());
             ColorZenGameEngine.Instance.FocusChange += Instance_FocusChange;
         }
 
@@ -97,7 +97,7 @@ namespace Data
             }
         }
 
-        IEnumerator ListenForCloudAvailablity()
+        IEnumerator ListenForCloudAvailability()
         {
             var timeWaiting = new WaitForSeconds(5);
 
