@@ -61,17 +61,17 @@ public class DisableIfNoAdsAvailable : MonoBehaviour
 		return bIsAvailable;
 	}
 
-	private void SetChunkState(bool isAdAvailible) {
+	private void SetChunkState(bool isAdAvailable) {
 		bool changed = false;
 		// if there's an object representing active state, enable it if ad is available
 		if (adsAvailibleState != null) {
-			changed = adsAvailibleState.activeSelf != isAdAvailible;
-			adsAvailibleState.SetActive(isAdAvailible);
+			changed = adsAvailibleState.activeSelf != isAdAvailable;
+			adsAvailibleState.SetActive(isAdAvailable);
 		}
 		// if there's an object representing inactive state, enable it if ad is not available
 		if (noAdsAvailibleState != null) {
-			changed = (changed || noAdsAvailibleState.activeSelf != !isAdAvailible);
-			noAdsAvailibleState.SetActive(!isAdAvailible);
+			changed = (changed || noAdsAvailibleState.activeSelf != !isAdAvailable);
+			noAdsAvailibleState.SetActive(!isAdAvailable);
 		}
 
 		if (changed) {

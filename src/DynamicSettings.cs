@@ -9,7 +9,7 @@ using UnityEngine;
 
 public class DynamicSettings : MonoBehaviour 
 {	
-	private readonly string settingsResouceName;
+	private readonly string settingsResourceName;
 	private readonly string dynamicSettingsFile;
 	private const float POLL_INTERVAL_SECONDS = 30.0f;
 
@@ -21,7 +21,7 @@ public class DynamicSettings : MonoBehaviour
 
 	public DynamicSettings()
 	{
-		this.settingsResouceName = "Settings/DynamicSettings";
+		this.settingsResourceName = "Settings/DynamicSettings";
 		this.dynamicSettingsFile = "DynamicSettings.xml";
 	}
 	
@@ -75,7 +75,7 @@ public class DynamicSettings : MonoBehaviour
 		this.AdProviderSettings = new AdSettings(this.gameObject);
 		
 		gameSettingFilePath = Application.persistentDataPath + "/" + dynamicSettingsFile;
-		this.LoadFromDisk(this.settingsResouceName);
+		this.LoadFromDisk(this.settingsResourceName);
 		this.OnReady(true);
 		StartCoroutine(PollForGameSettingUpdate());
 	}
