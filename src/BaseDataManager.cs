@@ -19,7 +19,7 @@ public class BaseDataManager : IDataTransformer
     private const string PLAYER_OWNS_PACK_PREFIX = "PLAYER_OWNS_PACK_";
     private const string RATING_KEY = "player_app_rating";
     private const string GAME_SETTING_KEY ="dynamicSettings";
-    private const string AUDIO_STATE_KEY ="audio_setting";
+    private const string AUDIO_STATE_KEY = MusicController.AUDIO_STATE_KEY;
 
     public BaseDataManager()
     {
